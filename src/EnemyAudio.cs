@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class EnemyAudio : MonoBehaviour
+{
+    public AudioSource audioSource;
+    private AudioClip enemySound;
+}

@@ -1,0 +1,148 @@
+using UnityEngine;
+
+public class PlayerAudio : MonoBehaviour
+{
+    int fingerId;
+    public GameObject audioPrefab;
+    public GameObject reverbZonePrefab;
+    public AudioClip gunSoundClip;
+    AudioSource gunSound;
+    AudioSource gunEco;
+    public AudioClip gunEcoClip;
+
+    [Header("ROCKET SOUND")]
+    AudioSource rocketSound;
+    public AudioClip rocketSoundClip;
+    AudioSource rocketThoompSound;
+    public AudioClip rocketThoompSoundClip;
+    AudioSource missleBeebSource;
+    public AudioClip missleBeebSourceClip;
+
+    float beebTime;
+    float currentTime;
+    float nextBeebTime;
+    bool isLocking = false;
+    private GameObject reverbZone;
+
+    void Awake()
+    {
+        GameObject audioPrefab1 = Instantiate(audioPrefab, transform);
+        audioPrefab1.name = "Gun Sound";
+        gunSound = audioPrefab1.GetComponent<AudioSource>();
+        gunSound.clip = gunSoundClip;
+
+        GameObject audioPrefab2 = Instantiate(audioPrefab, transform);
+        audioPrefab2.name = "Gun Eco";
+        gunEco = audioPrefab2.GetComponent<AudioSource>();
+        gunEco.clip = gunEcoClip;
+
+        GameObject audioPrefab3 = Instantiate(audioPrefab, transform);
+        audioPrefab3.name = "Rocket Sound";
+        rocketSound = audioPrefab3.GetComponent<AudioSource>();
+        rocketSound.clip = rocketSoundClip;
+
+        GameObject audioPrefab4 = Instantiate(audioPrefab, transform);
+        audioPrefab4.name = "Rocket Thoomp Sound";
+        rocketThoompSound = audioPrefab4.GetComponent<AudioSource>();
+        rocketThoompSound.clip = rocketThoompSoundClip;
+
+        GameObject audioPrefab5 = Instantiate(audioPrefab, transform);
+        audioPrefab5.name = "Missle Beeb Source";
+        missleBeebSource = audioPrefab5.GetComponent<AudioSource>();
+        missleBeebSource.clip = missleBeebSourceClip;
+
+        reverbZone = Instantiate(reverbZonePrefab, transform);
+        reverbZone.SetActive(false);
+    }
+    void Start()
+    {
+        Player.Fire += MinigunSound;
+        Player.FireStopp += MinigunEco;
+    }
+    public void MinigunSound()
+    {
+        if (gunSound != null && !gunSound.isPlaying)
+        {
+            gunSound.Play();
+        }
+    }
+    public void MinigunEco()
+    {
+        if (gunEco != null)
+        {
+
+            gunSound.Stop();
+            gunEco.Play();
+            Inputp.leftFingerStop = false;
+        }
+    }
+    public void OnBarellSound()
+    {
+        if (gunSound != null)
+        {
+            gunSound.Play();
+        }
+    }
+
+    public void PlayRocketSound(bool coldLoanch, float coldLoanchTimer)
+    {
+        if (coldLoanch)
+        {
+            rocketThoompSound.Play();
+            rocketSound.PlayDelayed(coldLoanchTimer);
+
+        }
+        else
+        {
+            rocketSound.Play();
+        }
+    }
+    public void PlayMissileBeeb(float lockTime,float timeBetwenBeebs)
+    {
+        if (isLocking)
+        {
+            if (currentTime < lockTime)
+            {
+                currentTime += Time.deltaTime;
+
+                if (Time.time >= nextBeebTime)
+                {
+                    missleBeebSource.Play();
+                    nextBeebTime = Time.time + timeBetwenBeebs;
+                }
+            }
+            if(currentTime >= lockTime)
+            {
+                if (!missleBeebSource.isPlaying) { missleBeebSource.Play(); }
+                
+            }
+
+        }
+    }
+    public void StartLock()
+    {
+        isLocking = true;
+    }
+    public void ResetLock()
+    {
+        isLocking = false;
+        currentTime = 0;
+        nextBeebTime = 0;
+    }
+    void OnDisable()
+    {
+        Player.Fire -= MinigunSound;
+        Player.FireStopp -= MinigunEco;
+    }
+    public void ActivateReverbZone()
+    {
+        reverbZone.SetActive(true);
+        gunEco.volume = 0;
+    }
+
+    public void DeactivateReverbZone()
+    {
+        reverbZone.SetActive(false);
+        gunEco.volume = 1;
+    }
+}

@@ -1,0 +1,41 @@
+using UnityEngine;
+
+public class TrejecpBomb : MonoBehaviour
+{
+    public Trejecp curv;
+    public float speed;
+    public Transform target;
+    public float samblTime;
+
+    float distance;
+    float finalSpeed;
+
+
+
+    void Start()
+    {
+        samblTime = 0;
+        distance = Vector3.Distance(transform.position, target.position);
+        // finalSpeed holds a duration: distance 200 at speed 50 gives 4 s to cover t from 0 to 1.
+        // It uses straight-line distance, not the curve length.
+        finalSpeed = distance / speed;
+
+    }
+
+    void Update()
+    {
+        if (samblTime < 1)
+        {
+           samblTime += Time.deltaTime / finalSpeed;
+            transform.position = curv.evalu(samblTime);
+            // Faces along the curve by sampling slightly ahead.
+            transform.forward = curv.evalu(samblTime + 0.001f) - transform.position;
+        }
+        else
+        {
+            // Once t reaches 1, the bomb keeps flying straight along its last heading.
+            transform.position += transform.forward * speed * Time.deltaTime;
+        }
+
+    }
+}

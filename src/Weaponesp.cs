@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class Weaponesp : MonoBehaviour
+{
+    void Start()
+    {
+    }
+    void Update()
+    {
+        
+    }
+}
