@@ -182,7 +182,7 @@ public class Missle : MonoBehaviour
         if (target != null)
         {
             tarSpeed = target.GetComponent<Enemy>().speed;
-            if(target.GetComponent<Enemy>().currentEnemyType == EnemeyTYPE.jet)
+            if(target.GetComponent<Enemy>().currentEnemyType == Enemy.EnemyType.Jet)
             {
                 target.GetComponent<EnemyJet>().isChasetByMissel = true;
             }
@@ -329,7 +329,7 @@ public class Missle : MonoBehaviour
 
     void ChaseFlare()
     {
-        if (target.GetComponent<Enemy>().currentEnemyType == EnemeyTYPE.jet)
+        if (target.GetComponent<Enemy>().currentEnemyType == Enemy.EnemyType.Jet)
         {
             if (target.GetComponent<EnemyJet>().missleImmunity == true)
             {

@@ -288,7 +288,8 @@ public class Pcontrols : MonoBehaviour
                     selctedTarget.GetComponent<EnemyJet>().fireFlares = true;
                 }
                 
-                fireMissle.target = targit;
+                fireMissle.target = selctedTarget;
+                fireMissle.pooling = GameObject.Find("Object Pooler").GetComponent<BombsAndMissileAndEffectPooling>();
 
                 targtingTimer = 3;
                 tarUiColor.color = Color.white;

@@ -137,7 +137,7 @@ public class Player : MonoBehaviour
                     else
                     {
                         target = radarp.enemyInsidZoon[i].transform;
-                        if (target.GetComponent<Enemy>().currentEnemyType == Enemy.EnemyType.EnemyJet)
+                        if (target.GetComponent<Enemy>().currentEnemyType == Enemy.EnemyType.Jet)
                         {
                             target.GetComponent<EnemyJet>().isTargeted = true;
                         }

@@ -122,7 +122,9 @@ public class RecordContr : MonoBehaviour
         {
             Instantiate(luanchPart, misslieLoanchPos.position, misslieLoanchPos.rotation);
             // missPref needs a Missle component, or this line throws.
-            Instantiate(missPref, misslieLoanchPos.position, misslieLoanchPos.rotation).GetComponent<Missle>().target = missTarget;
+            Missle missle = Instantiate(missPref, misslieLoanchPos.position, misslieLoanchPos.rotation).GetComponent<Missle>();
+            missle.target = missTarget;
+            missle.pooling = GameObject.Find("Object Pooler").GetComponent<BombsAndMissileAndEffectPooling>();
             Instantiate(luanchPart, missLunchPart.position, missLunchPart.rotation);
             missLCunt--;
         }
