@@ -228,7 +228,7 @@ public static class LevelScene
             case "Stealth":
                 B.Set(enemy, "currentEnemyType", kind, "speed", 100, "health", 100f, "killReward", 50);
                 B.Sphere(go, 6f);
-                B.Add<EnemyJet>(go, "enemyScript", enemy, "bombingZone", 30f, "maxAlt", 400f, "minAlt", 100f, "tiltSmothnes", 40f,
+                B.Add<EnemyJet>(go, "enemyScript", enemy, "bombingZone", 40f, "maxAlt", 400f, "minAlt", 100f, "tiltSmothnes", 40f,
                     "yawSmothnes", 30f, "yanAng", 20f, "tiltAng", 60f, "flairLouncher", B.ParticleChild(kind + " Flares", go.transform),
                     "bombDameg", 60f, "bombPre", B.Obj(kind + " Bomb Place", go.transform, new Vector3(0, -10, 0)), "distanceSound", sound,
                     "isHeatSeekeOn", kind == "Stealth");

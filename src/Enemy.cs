@@ -183,7 +183,7 @@ public class Enemy : MonoBehaviour
                 if (!collision.gameObject.GetComponent<Damage>())
                 {
                     pooling.GetBombExplosionFromPool(transform.position, transform.rotation, false, true);
-                    LevelAudio.Instance.PlayExplosionSoundEffict(gameObject.GetComponent<EnemyCivilianAirliner>().explosionSound, 250f, this.transform);
+                    LevelAudio.Instance.PlayExplosionSoundEffict(gameObject.GetComponent<EnemyCruseMissile>().explosionSound, 250f, this.transform);
                     NewSpawner.enemesActev.Remove(this);
                     LevelAudio.Instance.StopPlayingDestroyEnemySound(this);
                     gameObject.GetComponent<EnemyCruseMissile>().ResetCruse();

@@ -282,6 +282,7 @@ public class NewSpawner : MonoBehaviour
                 int randomStartPos = UnityEngine.Random.Range(0, s.spawonpoints.Count);
                 var spawnPos = s.spawonpoints[randomStartPos];
                 Enemy enemy = Instantiate(_wave.enemyPrefab, spawnPos.position, spawnPos.rotation);
+                enemy.levelUi = levelUi;
                 TargetSelecter(enemy, spawnPos);
 
                 enemesActev.Add(enemy);

@@ -23,10 +23,11 @@ public class fly : MonoBehaviour
         if (alowalt)
         {
             // The distance term equals |targetAltitude - y|, and 57.29578 converts radians to
-            // degrees. Below target gives 45°, above gives 135°, level gives 0°.
+            // degrees. Below target gives 45°, above gives -45°, level gives 0°; a positive X pitch
+            // points the nose down, so the angle is negated to climb toward the target.
             float altitudeAngle = Mathf.Atan2(targetAltitude - transform.position.y,
                 Vector3.Distance(transform.position, new Vector3(transform.position.x, targetAltitude, transform.position.z))) * 57.29578f;
-            targetRotation = Quaternion.Euler(altitudeAngle, transform.rotation.eulerAngles.y, transform.rotation.eulerAngles.z);
+            targetRotation = Quaternion.Euler(-altitudeAngle, transform.rotation.eulerAngles.y, transform.rotation.eulerAngles.z);
             // Eases a fraction of the remaining rotation each frame instead of snapping.
             transform.rotation = Quaternion.Lerp(transform.rotation, Altdiriction(targetRotation), rotationSpeed * Time.deltaTime);
             Debug.Log(altitudeAngle);
@@ -47,7 +48,7 @@ public class fly : MonoBehaviour
         }
         else
         {
-            return Quaternion.Euler(-valio.x, transform.rotation.eulerAngles.y,
+            return Quaternion.Euler(valio.eulerAngles.x, transform.rotation.eulerAngles.y,
                 transform.rotation.eulerAngles.z);
         }
     }

@@ -93,6 +93,7 @@ namespace StandIn
             Call("Update");
             ResumeCoroutines(false);
             DG.Tweening.Tweens.Step(dt);
+            RunStarts();
             Call("LateUpdate");
             Camera.Render();
             AudioSource.Step(Time.unscaledDeltaTime);
