@@ -165,6 +165,11 @@ public static class Commands
             Type type = c.GetType();
             object enabled = type.GetProperty("enabled")?.GetValue(c) ?? type.GetField("enabled")?.GetValue(c);
             sb.Append("\n  [" + type.Name + "]" + (enabled == null ? "" : " enabled " + Fmt(enabled)));
+            if (c is Transform tr)
+            {
+                sb.Append("\n    local position " + Fmt(tr.localPosition) + ", eulerAngles " + Fmt(tr.localEulerAngles) + ", scale " + Fmt(tr.localScale));
+                continue;
+            }
             if (!IsScript(type))
             {
                 foreach (var (member, value) in Public(c, typeof(Component)))
