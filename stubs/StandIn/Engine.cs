@@ -41,7 +41,7 @@ namespace StandIn
         {
             foreach (GameObject go in world.Where(g => g.transform.parent is null && !g.asset).ToList()) DestroyNow(go);
             SceneManager.RaiseUnloaded(ActiveScene);
-            foreach (GameObject go in world) MarkDestroyed(go);
+            foreach (GameObject go in world.ToList()) MarkDestroyed(go);
             world.Clear(); coroutines.Clear(); destroys.Clear(); loads.Clear(); scenes.Clear();
             SceneManager.ClearListeners(); Application.ClearListeners();
             Array.Clear(LayerMask.names, 0, 32);
