@@ -231,14 +231,14 @@ public static class LevelScene
                 B.Add<EnemyJet>(go, "enemyScript", enemy, "bombingZone", 40f, "maxAlt", 400f, "minAlt", 100f, "tiltSmothnes", 40f,
                     "yawSmothnes", 30f, "yanAng", 20f, "tiltAng", 60f, "flairLouncher", B.ParticleChild(kind + " Flares", go.transform),
                     "bombDameg", 60f, "bombPre", B.Obj(kind + " Bomb Place", go.transform, new Vector3(0, -10, 0)), "distanceSound", sound,
-                    "isHeatSeekeOn", kind == "Stealth");
+                    "isHeatSeekeOn", kind == "Stealth", "orignalLayer", Game.EnemyLayer);
                 break;
             case "Bomber":
                 B.Set(enemy, "currentEnemyType", kind, "speed", 50, "health", 200f, "killReward", 80);
                 B.Sphere(go, 8f);
                 B.Add<EnemyBomber>(go, "enemyScript", enemy, "bombingZone", 100f, "maxAlt", 400f, "minAlt", 100f, "tiltSmothnes", 30f,
                     "yawSmothnes", 20f, "yanAng", 15f, "tiltAng", 40f, "distanceSound", sound, "bombDameg", 80f,
-                    "BombSpawm", B.Obj("Bomber Bomb Place", go.transform, new Vector3(0, -12, 0)).transform, "numberOfBombs", 3, "timeBetwenBombs", 1);
+                    "BombSpawm", B.Obj("Bomber Bomb Place", go.transform, new Vector3(0, -12, 0)).transform, "numberOfBombs", 3, "timeBetwenBombs", 1, "orignalLayer", Game.EnemyLayer);
                 break;
             case "Cruise":
                 B.Set(enemy, "currentEnemyType", kind, "speed", 100, "health", 30f, "killReward", 30);

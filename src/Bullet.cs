@@ -16,7 +16,9 @@ public class Bullet : MonoBehaviour
     private void OnEnable()
     {
         // In the default Force mode one step adds force × 0.02 / mass, so a 1 kg body gains speed
-        // units per second. This holds while the fixed timestep is 0.02.
+        // units per second. This holds while the fixed timestep is 0.02. A reused bullet starts
+        // from rest, so it flies along its new aim only.
+        rb.velocity = Vector3.zero;
         rb.AddForce(this.transform.forward * (speed / 0.02f));
         // The bullet is disabled rather than destroyed, so it can be enabled and fired again.
         StartCoroutine(DesablAfterScec());
