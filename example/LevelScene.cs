@@ -15,10 +15,10 @@ public static class LevelScene
         var collector = main.AddComponent<TaScolecter>();
         Prefabs.Ground();
         var windows = new Material((Shader)null) { name = "Windows Emission" };
-        Building("Tower", new Vector3(150, 0, 150), windows);
-        Building("Office", new Vector3(-150, 0, 150), windows);
-        Building("Depot", new Vector3(150, 0, -150), null);
-        Building("Hangar", new Vector3(-150, 0, -150), null);
+        Building("Tower", new Vector3(150, 0, 150), null);
+        Building("Office", new Vector3(-150, 0, 150), null);
+        Building("Depot", new Vector3(150, 0, -150), windows);
+        Building("Hangar", new Vector3(-150, 0, -150), windows);
         for (int i = 0; i < 8; i++)
         {
             // The first point faces north from the south; points on the far side of the player pass

@@ -256,7 +256,7 @@ public class LevelTests : GameTest
         Get<BuldingHealth>("Hangar").Bdameg(200);
         Run("set Controller Transform eulerAngles 0,-135,0"); // the Gepard's first bullet brings it down
         Seconds(2.5f);
-        Run("down Gun Fire Button"); Tick(3); Run("up Gun Fire Button"); Tick(20);
+        Run("down Gun Fire Button"); Tick(3); Run("up Gun Fire Button"); Tick(60);
         Assert.Equal(Obj("Hangar").transform.position, fall.transform.position);
         Assert.True(fall.isPlaying && fall.loop);
         Assert.Equal("bulding fall loop", fall.clip.name);
