@@ -35,7 +35,7 @@ public static class Prefabs
         B.Sphere(go, 1f);
         B.Add<Damage>(go, "dameg", 100f);
         ParticleSystem trail = B.ParticleChild("Missile Trail", go.transform, new Vector3(0, 0, -1));
-        B.Add<Missle>(go, "Particle", trail, "missileSpeed", 120f, "turnRate", 90f, "coldLaunchTimer", 0.5f, "rocketThrowPower", 300, "missedTimer", 2f);
+        B.Add<Missle>(go, "Particle", trail, "missileSpeed", 120f, "turnRate", 180f, "coldLaunchTimer", 0.5f, "rocketThrowPower", 300, "missedTimer", 2f);
         return go;
     });
 
