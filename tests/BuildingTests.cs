@@ -5,16 +5,13 @@ using Xunit;
 
 public class BuildingTests : GameTest
 {
-    void Until(Func<bool> done, int frames = 3000) { for (int i = 0; i < frames && !done(); i++) Tick(1); Assert.True(done()); }
 
     int Marks() => StandIn.Engine.LiveObjects().Count(g => g.name == "Target Radar Mark(Clone)");
 
     [Fact]
     public void L11_BuildingFallsAtTheNextHit()
     {
-        Saved("{\"curentPlayer\":2,\"playerUnlock\":[true,true,true,false],\"levelsUnlocked\":1}");
-        Run("load 0");
-        Tick(2);
+        Reopen("{\"curentPlayer\":2,\"playerUnlock\":[true,true,true,false],\"levelsUnlocked\":1}");
         Level(1);
         var targets = Get<TaScolecter>("main_level").targets;
         Assert.Equal(4, Marks());

@@ -33,7 +33,6 @@ public class EnemyTests : GameTest
         Assert.True(until());
     }
 
-    void Until(Func<bool> done, int frames = 3000) { for (int i = 0; i < frames && !done(); i++) Tick(1); Assert.True(done()); }
 
     // Horizontal angle between t's heading and the way to a point.
     static float Off(Transform t, Vector3 to)
@@ -89,9 +88,7 @@ public class EnemyTests : GameTest
     [Fact]
     public void L4_GepardBulletsKillJet()
     {
-        Saved("{\"curentPlayer\":2,\"playerUnlock\":[true,true,true,false],\"levelsUnlocked\":1}");
-        Run("load 0");
-        Tick(2);
+        Reopen("{\"curentPlayer\":2,\"playerUnlock\":[true,true,true,false],\"levelsUnlocked\":1}");
         Level(1);
         Enemy jet = Next("Jet");
         Shoot(jet, () => jet.healthPercentag <= 50, 800);

@@ -11,8 +11,6 @@ using Xunit;
 public class LevelTests : GameTest
 {
     // A save file read by a fresh menu, as when the game starts again.
-    void Menu(string json) { Saved(json); Run("load 0"); Tick(2); }
-    void Until(Func<bool> done, int frames) { for (int i = 0; i < frames && !done(); i++) Tick(1); Assert.True(done()); }
     string Text(string name) => Get<Text>(name).text;
     string SaveFile() => File.ReadAllText(Path.Combine(Save, "playerInfo.dat"));
     static float Flat(Vector3 a, Vector3 b) => Vector3.Distance(new Vector3(a.x, 0, a.z), new Vector3(b.x, 0, b.z));
@@ -20,7 +18,7 @@ public class LevelTests : GameTest
     [Fact]
     public void L1_StartLevel()
     {
-        Menu("{\"curentPlayer\":1,\"playerUnlock\":[true,true,false,false],\"levelsUnlocked\":1}");
+        Reopen("{\"curentPlayer\":1,\"playerUnlock\":[true,true,false,false],\"levelsUnlocked\":1}");
         Level(1);
         var spawner = Get<NewSpawner>("Spawner");
         Assert.Equal("Shilka(Clone)", spawner.player.name);
@@ -66,7 +64,7 @@ public class LevelTests : GameTest
     [Fact]
     public void L12_ReplayedLevelHalvesRewardsUnlocksNothing()
     {
-        Menu("{\"money\":100,\"levelsUnlocked\":2,\"playerUnlock\":[true,false,false,false]}");
+        Reopen("{\"money\":100,\"levelsUnlocked\":2,\"playerUnlock\":[true,false,false,false]}");
         Level(1);
         Until(() => Time.timeScale == 0, 3700);
         Assert.Equal("YOU WON", Text("Result Text"));
@@ -93,7 +91,7 @@ public class LevelTests : GameTest
     [Fact]
     public void L14_PauseResumeSettings()
     {
-        Menu("{\"volume\":-30,\"sensitivty\":7,\"levelsUnlocked\":1}");
+        Reopen("{\"volume\":-30,\"sensitivty\":7,\"levelsUnlocked\":1}");
         Level(1);
         Seconds(4);
         Transform jet = NewSpawner.enemesActev[0].transform;
@@ -249,7 +247,7 @@ public class LevelTests : GameTest
     [Fact]
     public void L20_LevelSounds()
     {
-        Menu("{\"curentPlayer\":2,\"playerUnlock\":[true,true,true,false],\"levelsUnlocked\":1}");
+        Reopen("{\"curentPlayer\":2,\"playerUnlock\":[true,true,true,false],\"levelsUnlocked\":1}");
         Level(1);
         AudioSource fall = Get<AudioSource>("buldingSoundEffictPlace"), enemy = Get<AudioSource>("enemySound"),
             flyby = Get<AudioSource>("cruseFlyby"), explosion = Get<AudioSource>("explosionEffectPlace");

@@ -16,7 +16,6 @@ public class MenuTests : GameTest
     bool Shown(string name) => Obj(name).activeSelf;
     int Scene => Engine.ActiveScene.buildIndex;
     Vector3 Cam => Obj("Main Camera").transform.position;
-    void Reopen() { Run("load 0"); Tick(2); }
 
     [Fact]
     public void M1_OpenMenuRestoresSave()

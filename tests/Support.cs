@@ -28,6 +28,12 @@ public abstract class GameTest : IDisposable
     // Writes a save file as an earlier session of the game would have left it.
     protected void Saved(string json) { File.WriteAllText(Path.Combine(Save, "playerInfo.dat"), json); }
 
+    // Reopens the menu, after writing a save file first when one is given.
+    protected void Reopen(string json = null) { if (json != null) Saved(json); Run("load 0"); Tick(2); }
+
+    // Runs frames until done holds, at most the given number; fails if it never does.
+    protected void Until(Func<bool> done, int frames = 3000) { for (int i = 0; i < frames && !done(); i++) Tick(1); Assert.True(done()); }
+
     protected string Run(string command) { return Commands.Run(command); }
     protected void Tick(int frames) { Engine.Frames(frames); }
     protected void Seconds(float seconds) { Engine.Frames((int)Math.Ceiling(seconds * 60)); }

@@ -39,7 +39,7 @@ namespace StandIn
 
         public static void Reset()
         {
-            foreach (GameObject go in world.Where(g => g.transform.parent is null && !g.asset).ToList()) DestroyNow(go);
+            DestroyRoots(false);
             SceneManager.RaiseUnloaded(ActiveScene);
             foreach (GameObject go in world.ToList()) MarkDestroyed(go);
             world.Clear(); coroutines.Clear(); destroys.Clear(); loads.Clear(); scenes.Clear();
@@ -57,7 +57,7 @@ namespace StandIn
         {
             if (!scenes.ContainsKey(buildIndex)) throw new ArgumentException("scene " + buildIndex + " is not in the build list");
             Scene old = ActiveScene;
-            foreach (GameObject go in world.Where(g => g.transform.parent is null && !g.asset && !g.keptOnLoad).ToList()) DestroyNow(go);
+            DestroyRoots(true);
             SceneManager.RaiseUnloaded(old);
             ActiveScene = new Scene { buildIndex = buildIndex, name = scenes[buildIndex].name };
             built = new List<GameObject>();
@@ -121,7 +121,7 @@ namespace StandIn
         {
             foreach (GameObject go in LiveObjects().ToList())
                 foreach (Component c in go.components.ToList()) Invoke(c, "OnApplicationQuit", null);
-            foreach (GameObject go in world.Where(g => g.transform.parent is null && !g.asset).ToList()) DestroyNow(go);
+            DestroyRoots(false);
         }
 
         // ---- queries ----
@@ -203,6 +203,12 @@ namespace StandIn
             if (Building || b.gameObject.IsAsset || !b.gameObject.activeInHierarchy) return;
             if (b.enabled) WakeComponent(b);
             else if (b.onEnableCalled) { b.onEnableCalled = false; Invoke(b, "OnDisable", null); }
+        }
+
+        // Destroys every scene object (and those kept by DontDestroyOnLoad unless keepKept), with their messages.
+        static void DestroyRoots(bool keepKept)
+        {
+            foreach (GameObject go in world.Where(g => g.transform.parent is null && !g.asset && !(keepKept && g.keptOnLoad)).ToList()) DestroyNow(go);
         }
 
         internal static void ScheduleDestroy(Object obj, float t) { destroys.Add((obj, Time.time + t)); }
@@ -290,7 +296,7 @@ namespace StandIn
             var co = new Coroutine { owner = owner, routine = routine };
             if (!owner.gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 co.done = true;
                 return co;
             }

@@ -91,7 +91,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type r in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                foreach (Type r in new[] { req.m_Type0, req.m_Type1 })
                     if (r != null && GetComponent(r) == null) AddComponent(r);
             Component c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
@@ -211,7 +211,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        internal Type m_Type0, m_Type1, m_Type2;
+        internal Type m_Type0, m_Type1;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
         public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
     }
