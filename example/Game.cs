@@ -21,5 +21,6 @@ public static class Game
         Engine.RegisterScene(2, "Level 2", () => LevelScene.Build(2));
         Engine.RegisterScene(3, "Range", RangeScene.Build);
         Engine.LoadScene(0);
+        Engine.Frame();
     }
 }

@@ -35,20 +35,22 @@ public static class LevelScene
             "accurasyReward", 100, "levelReward", 500 * level, "timeBetwenWaves", 3f,
             "waves", level == 1
                 ? new[] { Wave("Jet", 2, 2), Wave("Cruise", 1, 1) }
-                : new[] { Wave("Stealth", 1, 1), Wave("Bomber", 1, 1), Wave("Civilian", 1, 1), Wave("Jet", 3, 2), Wave("Cruise", 2, 2) });
+                : new[] { Wave("Stealth", 1, 1, "Medium"), Wave("Bomber", 1, 1), Wave("Civilian", 1, 1), Wave("Jet", 3, 2, "Hard"), Wave("Cruise", 2, 2) });
         Prefabs.Pooler();
         Prefabs.LevelAudioObject();
         B.Add<ObjectPooler>(B.Obj("Bullet Pool", null, Vector3.zero, "main"));
         Prefabs.Events();
+        B.Add<LogToFile>(B.Obj("Log To File"));
         B.Add<Camera>(B.Obj("Camera_radar", null, new Vector3(0, 400, 0)), "orthographicSize", 3000f);
         var radar = B.Ui("radar canves", canvas.transform, -800, 300);
         B.Add<Image>(B.Ui("Radar Background", radar.transform));
         B.Add<Image>(B.Ui("Radar Sweep", radar.transform));
     }
 
-    static NewSpawner.Wave Wave(string enemy, int count, int maxActive) => new NewSpawner.Wave
+    static NewSpawner.Wave Wave(string enemy, int count, int maxActive, string difficulty = "Easy") => new NewSpawner.Wave
     {
-        enemyPrefab = Enemy(enemy), enemyCount = count, maxActevEnemes = maxActive, timeBetwenEnemes = 1f, difficulty = global::Enemy.Difficulty.Easy
+        enemyPrefab = Enemy(enemy), enemyCount = count, maxActevEnemes = maxActive, timeBetwenEnemes = 1f,
+        difficulty = Enum.Parse<global::Enemy.Difficulty>(difficulty)
     };
 
     static void Building(string name, Vector3 position, Material emission)
@@ -170,7 +172,7 @@ public static class LevelScene
             "playerUiIndicator", UiPrefab("Player Radar Mark"), "playerUiFolow", controller, "targetUiIndicator", UiPrefab("Target Radar Mark"),
             "rotationPlace", rotationPlace.transform, "radarRotationSpeed", 90f, "radarAnimation", true);
         B.Add<Playerui>(go, "_camera", camera, "cinemachine1Person", fp, "cinemachine3Person", tp, "activCamera", tp);
-        B.Add<MisselLauncher>(go, "missile", Prefabs.Missile().GetComponent<Missle>(), "launchSpot", spots, "fireRate", 1f,
+        B.Add<MisselLauncher>(go, "missile", Prefabs.Missile(kind == 2).GetComponent<Missle>(), "launchSpot", spots, "fireRate", 1f,
             "coldLaunch", kind == 1, "canDestroyLoanchPoint", kind == 2);
         B.Add<Gun>(go, "currentGunType", new[] { "MultipleBarreles", "OneBarrel", "RotatingBarrel" }[kind],
             "currentProjectile", kind == 2 ? "Object" : "Particle", "caliber", "c30mm", "gunFireRateRPS", 10f,
@@ -228,7 +230,7 @@ public static class LevelScene
             case "Stealth":
                 B.Set(enemy, "currentEnemyType", kind, "speed", 100, "health", 100f, "killReward", 50);
                 B.Sphere(go, 6f);
-                B.Add<EnemyJet>(go, "enemyScript", enemy, "bombingZone", 40f, "maxAlt", 400f, "minAlt", 100f, "tiltSmothnes", 40f,
+                B.Add<EnemyJet>(go, "enemyScript", enemy, "bombingZone", 100f, "maxAlt", 400f, "minAlt", 100f, "tiltSmothnes", 40f,
                     "yawSmothnes", 30f, "yanAng", 20f, "tiltAng", 60f, "flairLouncher", B.ParticleChild(kind + " Flares", go.transform),
                     "bombDameg", 60f, "bombPre", B.Obj(kind + " Bomb Place", go.transform, new Vector3(0, -10, 0)), "distanceSound", sound,
                     "isHeatSeekeOn", kind == "Stealth", "orignalLayer", Game.EnemyLayer);
@@ -236,7 +238,7 @@ public static class LevelScene
             case "Bomber":
                 B.Set(enemy, "currentEnemyType", kind, "speed", 50, "health", 200f, "killReward", 80);
                 B.Sphere(go, 8f);
-                B.Add<EnemyBomber>(go, "enemyScript", enemy, "bombingZone", 100f, "maxAlt", 400f, "minAlt", 100f, "tiltSmothnes", 30f,
+                B.Add<EnemyBomber>(go, "enemyScript", enemy, "bombingZone", 150f, "maxAlt", 400f, "minAlt", 100f, "tiltSmothnes", 30f,
                     "yawSmothnes", 20f, "yanAng", 15f, "tiltAng", 40f, "distanceSound", sound, "bombDameg", 80f,
                     "BombSpawm", B.Obj("Bomber Bomb Place", go.transform, new Vector3(0, -12, 0)).transform, "numberOfBombs", 3, "timeBetwenBombs", 1, "orignalLayer", Game.EnemyLayer);
                 break;

@@ -27,7 +27,8 @@ public static class Prefabs
         return go;
     });
 
-    public static GameObject Missile() => Get("Missile", go =>
+    // The Gepard's missiles intercept: they fly at the target's predicted position.
+    public static GameObject Missile(bool intersept = false) => Get(intersept ? "Intercept Missile" : "Missile", go =>
     {
         go.layer = Game.IgnoreEnemyLayer;
         var rb = go.AddComponent<Rigidbody>();
@@ -35,7 +36,7 @@ public static class Prefabs
         B.Sphere(go, 1f);
         B.Add<Damage>(go, "dameg", 100f);
         ParticleSystem trail = B.ParticleChild("Missile Trail", go.transform, new Vector3(0, 0, -1));
-        B.Add<Missle>(go, "Particle", trail, "missileSpeed", 120f, "turnRate", 180f, "coldLaunchTimer", 0.5f, "rocketThrowPower", 300, "missedTimer", 2f);
+        B.Add<Missle>(go, "Particle", trail, "missileSpeed", 120f, "turnRate", 180f, "coldLaunchTimer", 0.5f, "rocketThrowPower", 300, "missedTimer", 2f, "intersept", intersept);
         return go;
     });
 

@@ -81,7 +81,7 @@ public static class Commands
 
     // ---- commands ----
     static string Tick(int n) { if (n < 0) throw new ArgumentException("tick needs a count of 0 or more"); Engine.Frames(n); return "ticked " + n + " frames, time " + Fmt(Time.time); }
-    static string Load(int n) { Engine.LoadScene(n); return "loaded scene " + n + " '" + SceneManager.GetActiveScene().name + "'"; }
+    static string Load(int n) { Engine.LoadScene(n); Engine.Frame(); return "loaded scene " + n + " '" + SceneManager.GetActiveScene().name + "'"; }
     static string Quit() { Engine.Quit(); Quitting = true; return "quit"; }
 
     static string Click(string name)

@@ -292,6 +292,7 @@ public class Enemy : MonoBehaviour
         if(targetDestans <= 40)
         {
             NewSpawner.enemesActev.Remove(this);
+            LevelAudio.Instance.StopPlayingDestroyEnemySound(this);
             gameObject.SetActive(false);
         }
         return target = alterTarget;

@@ -151,7 +151,7 @@ public class EnemyBomber : MonoBehaviour
                 Debug.Log("11");
 
             }
-            var localTarget = transform.InverseTransformPoint(target.transform.position);
+            var localTarget = transform.InverseTransformPoint(new Vector3(target.position.x, transform.position.y, target.position.z));
 
             switch (currentState)
             {
@@ -308,7 +308,6 @@ public class EnemyBomber : MonoBehaviour
     {
         gameObject.layer = orignalLayer;
         isBombDropt = false;
-        isHeatSeekeOn = false;
         isTargeted = false;
         isChasetByMissel = false;
         enemyScript.isDeath = false;

@@ -188,7 +188,7 @@ public class EnemyJet : MonoBehaviour
                 enemyScript.target = enemyScript.ElternetivTargets();
                 Debug.Log("11");
             }
-            Vector3 localTarget = transform.InverseTransformPoint(enemyScript.target.transform.position);
+            Vector3 localTarget = transform.InverseTransformPoint(new Vector3(enemyScript.target.position.x, transform.position.y, enemyScript.target.position.z));
 
 
             switch (currentState)
@@ -447,7 +447,6 @@ public class EnemyJet : MonoBehaviour
         missleImmunityTimer = 3f;
 
         isBombDropt = false;
-        isHeatSeekeOn = false;
         fireFlares = false;
 
         isTargeted = false;

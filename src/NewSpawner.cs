@@ -366,6 +366,7 @@ public class NewSpawner : MonoBehaviour
 
 
         winOrLosePanel.GetComponentInChildren<Text>().text = "YOU WON";
+        enabled = false;
         SaveManger.saveInstance.Save();
     }
     void LostLevel()
@@ -378,6 +379,7 @@ public class NewSpawner : MonoBehaviour
             AudioListener.pause = true;
             GameObject.Find("Next Level button").GetComponent<Button>().interactable = false;
             winOrLosePanel.GetComponentInChildren<Text>().text = "YOU LOST";
+            enabled = false;
         }
     }
     void TargetSelecter(Enemy enemy, Transform mySpone)

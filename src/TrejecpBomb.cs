@@ -27,9 +27,10 @@ public class TrejecpBomb : MonoBehaviour
         if (samblTime < 1)
         {
            samblTime += Time.deltaTime / finalSpeed;
+            Vector3 lastPos = transform.position;
             transform.position = curv.evalu(samblTime);
-            // Faces along the curve by sampling slightly ahead.
-            transform.forward = curv.evalu(samblTime + 0.001f) - transform.position;
+            // Faces along the step just moved, so the last step before t reaches 1 sets its heading.
+            transform.forward = transform.position - lastPos;
         }
         else
         {

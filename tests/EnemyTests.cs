@@ -41,6 +41,8 @@ public class EnemyTests : GameTest
         return Vector3.Angle(new Vector3(f.x, 0, f.z), new Vector3(d.x, 0, d.z));
     }
 
+    static float Flat(Vector3 a, Vector3 b) => Vector3.Distance(new Vector3(a.x, 0, a.z), new Vector3(b.x, 0, b.z));
+
     string[] Feed()
     {
         Transform p = Obj("Kill Feed Panel").transform, f = p.GetChild(p.childCount - 1);
@@ -117,15 +119,18 @@ public class EnemyTests : GameTest
     public void L7_JetBombsTargetAndLeaves()
     {
         Level(1);
-        Enemy jet = Next("Jet");
-        Transform target = jet.target;
-        Until(() => !jet.gameObject.activeSelf);
-        Assert.True(jet.targetDestans <= 40);
-        Bomb bomb = All<Bomb>().Single(b => b.target == target.position);
+        Enemy jet = Next("Jet"), other = Next("Jet", j => j != jet);
+        Transform target = jet.target, exit = jet.alterTarget, otherExit = other.alterTarget;
+        Until(() => All<Bomb>().Any(b => b.target == target.position));
+        Bomb bomb = All<Bomb>().First(b => b.target == target.position);
         var pool = Get<BombsAndMissileAndEffectPooling>("Object Pooler");
         Assert.Contains(bomb.gameObject, pool.bombsAndMissilesAndEffects[pool.bombPrefap]);
         Assert.Equal(60, bomb.dameg);
-        Assert.DoesNotContain(jet, NewSpawner.enemesActev);
+        Assert.Equal(exit, jet.target);
+        Until(() => !jet.gameObject.activeSelf && !other.gameObject.activeSelf);
+        // each is removed at its exit point
+        Assert.True(Flat(jet.transform.position, exit.position) <= 40 && Flat(other.transform.position, otherExit.position) <= 40);
+        Assert.Empty(NewSpawner.enemesActev);
         Assert.Equal(0, NewSpawner.enemyesKilled);
         NoExceptions();
     }
@@ -147,12 +152,43 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
+    public void L7_HardJetFlaresOnlyWhenChased()
+    {
+        Level(2);
+        Until(() => NewSpawner.enemesActev.Any(e => e.name == "Jet(Clone)"), 12000);
+        Enemy jet = NewSpawner.enemesActev.First(e => e.name == "Jet(Clone)");
+        var flares = Field<ParticleSystem>(jet.GetComponent<EnemyJet>(), "flairLouncher");
+        Run("click Weapons switsh");
+        for (int i = 0; i < 130; i++, Tick(1)) Controller.LookAt(jet.transform.position);
+        Assert.True(jet.GetComponent<EnemyJet>().isTargeted);
+        Assert.False(flares.isPlaying);
+        Run("down Fire Buttons");
+        for (int i = 0; i < 300 && !flares.isPlaying; i++, Tick(1)) Controller.LookAt(jet.transform.position);
+        Assert.True(jet.GetComponent<EnemyJet>().isChasetByMissel && flares.isPlaying);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void L18_StealthJetOffRadar()
+    {
+        Level(2);
+        Enemy stealth = Next("Stealth");
+        Seconds(6);
+        Assert.Equal("Enemy Stealth", stealth.tag);
+        Assert.Contains(stealth.GetComponent<Collider>(), Get<Radarp>("Tunguska(Clone)").enemyInsidZoon);
+        Transform canvas = Obj("radar canves").transform;
+        Assert.DoesNotContain(Enumerable.Range(0, canvas.childCount).Select(canvas.GetChild), p => p.name == "Enemy Radar Point(Clone)" && p.gameObject.activeSelf);
+        NoExceptions();
+    }
+
+    [Fact]
     public void L8_BomberBombsTarget()
     {
         Level(2);
         Shoot(Next("Stealth"));
         Enemy bomber = Next("Bomber");
         var building = bomber.target.GetComponent<BuldingHealth>();
+        Transform exit = bomber.alterTarget;
         Until(() => All<Bomb>().Any(), 4000);
         Bomb bomb = All<Bomb>().Single();
         Vector3 start = bomb.transform.position, aim = bomb.target;
@@ -167,6 +203,8 @@ public class EnemyTests : GameTest
         Assert.Equal(120, building.BuldingHelthNumber());
         Until(() => !All<Bomb>().Any());
         Assert.Equal(-40, building.BuldingHelthNumber());
+        Until(() => !bomber.gameObject.activeSelf, 3000);
+        Assert.True(Flat(bomber.transform.position, exit.position) <= 40);
         NoExceptions();
     }
 

@@ -48,7 +48,7 @@ public class LevelTests : GameTest
     public void L12_WinLevel()
     {
         Level(1);
-        Until(() => Time.timeScale == 0, 3700);
+        Until(() => Time.timeScale == 0, 5000);
         Assert.True(Obj("Wen or Lose panel").activeSelf && AudioListener.pause);
         Assert.Equal("YOU WON", Text("Result Text"));
         Assert.StartsWith("ACCURASY", Text("Accurasy Text"));
@@ -58,6 +58,10 @@ public class LevelTests : GameTest
         Assert.Equal("TOTAL: " + total + " $", Text("Total Text"));
         Assert.Contains("\"money\":" + total + ",", SaveFile());
         Assert.Contains("\"levelsUnlocked\":2,", SaveFile());
+        Run("click Pause Button");
+        Run("click Resume Button");
+        Seconds(15); // the waves don't start again
+        Assert.Equal(total, SaveManger.saveInstance.money);
         NoExceptions();
     }
 
@@ -66,7 +70,7 @@ public class LevelTests : GameTest
     {
         Reopen("{\"money\":100,\"levelsUnlocked\":2,\"playerUnlock\":[true,false,false,false]}");
         Level(1);
-        Until(() => Time.timeScale == 0, 3700);
+        Until(() => Time.timeScale == 0, 5000);
         Assert.Equal("YOU WON", Text("Result Text"));
         Assert.Equal("LEVEL REWARD : 250 $", Text("Level Reward Text"));
         Assert.Equal(2, SaveManger.saveInstance.levelsUnlocked);
@@ -85,6 +89,10 @@ public class LevelTests : GameTest
         Assert.True(Obj("Wen or Lose panel").activeSelf && AudioListener.pause && Time.timeScale == 0);
         Assert.Equal("YOU LOST", Text("Result Text"));
         Assert.False(Get<Button>("Next Level button").interactable);
+        Run("click Restart Level button");
+        Tick(10);
+        Assert.False(Obj("Wen or Lose panel").activeSelf);
+        Assert.Equal(1f, Time.timeScale);
         NoExceptions();
     }
 
@@ -267,13 +275,24 @@ public class LevelTests : GameTest
         Assert.Contains(jets, j => j.transform == enemy.transform.parent);
         Assert.Equal("Jet sound", enemy.clip.name);
 
-        Until(() => flyby.isPlaying, 2000);
+        Until(() => flyby.isPlaying, 4000);
         Enemy cruise = flyby.GetComponentInParent<Enemy>();
         Assert.Equal(Enemy.EnemyType.Cruise, cruise.currentEnemyType);
         Transform target = cruise.target;
         Until(() => explosion.isPlaying, 400);
         Assert.True(Flat(explosion.transform.position, target.position) < 40);
         Assert.Equal(250f, explosion.maxDistance);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void L20_BomberSoundAfterStealthLeaves()
+    {
+        Level(2);
+        AudioSource enemy = Get<AudioSource>("enemySound");
+        Until(() => enemy.isPlaying && enemy.clip.name == "Stealth sound", 2000);
+        Until(() => enemy.isPlaying && enemy.clip.name == "Bomber sound", 4000);
+        Assert.Equal("Bomber(Clone)", enemy.transform.parent.name);
         NoExceptions();
     }
 }

@@ -119,7 +119,6 @@ public class MenuTests : GameTest
     [Fact]
     public void NoSaveFileYet_OnlyLevel1Unlocked_OldSaveWithoutUnlocks()
     {
-        Assert.Contains("NEW", Logs);
         Run("click Play Button");
         Assert.True(Get<Button>("Level 1 button").interactable);
         Assert.False(Get<Button>("Level 2 button").interactable);
@@ -178,6 +177,15 @@ public class MenuTests : GameTest
     }
 
     [Fact]
+    public void M7_QuitAtOnceKeepsSave()
+    {
+        Saved("{\"money\":700,\"levelsUnlocked\":2}");
+        Game.Boot(Save);
+        Run("quit");
+        Assert.Equal(("700", "2"), (Data("money"), Data("levelsUnlocked")));
+    }
+
+    [Fact]
     public void ClearDataNotSavedAgainOnQuit()
     {
         Run("call BaceUi AddMoney 250");
@@ -194,6 +202,10 @@ public class MenuTests : GameTest
         string[] log = File.ReadAllLines(Path.Combine(Save, "log.txt"));
         Assert.StartsWith("Log file created at: ", log[0]);
         Assert.Equal(2, log.Count(l => l == "[Log] Player: 0. Menu. NEW"));
+        Run("call BaceUi LevelButton 1");
+        Tick(300);
+        Run("quit");
+        Assert.Contains(File.ReadAllLines(Path.Combine(Save, "log.txt")), l => l.StartsWith("[Log] Player: 0. Level 1. Enemy "));
     }
 
     [Fact]

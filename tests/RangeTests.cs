@@ -205,12 +205,13 @@ public class RangeTests : GameTest
     public void R7_CurveBomb()
     {
         Transform bomb = T("Curve Bomb");
-        Tick(161);
+        Tick(160);
         Assert.True(Vector3.Distance(bomb.position, new Vector3(-900, 60, 100)) < 1);
         Assert.True(Vector3.Angle(bomb.forward, new Vector3(0, -80, 200)) < 2);
         Tick(160);
         Assert.True(Vector3.Distance(bomb.position, T("Bomb Target").position) < 1.5f);
         Tick(60);
+        Assert.True(Vector3.Angle(bomb.forward, new Vector3(0, -80, 100)) < 2); // on along its arrival heading
         Assert.True(bomb.position.z > 230);
     }
 }

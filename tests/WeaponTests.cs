@@ -184,6 +184,31 @@ public class WeaponTests : GameTest
     }
 
     [Fact]
+    public void L6_InterceptMissileHitsNoLockOnStealth()
+    {
+        Buy(2);
+        Level(2);
+        Run("click Weapons switsh");
+        Until(() => Jets.Any());
+        EnemyJet stealth = Jets[0];
+        AimFor(stealth, 100);
+        Assert.False(stealth.isTargeted);
+        Run("load 0");
+        Level(1);
+        Run("click Weapons switsh");
+        Tick(200);
+        EnemyJet jet = Jets[0];
+        Run("down Fire Buttons");
+        Until(() => Flying != null, jet);
+        Run("up Fire Buttons");
+        Missle m = Flying;
+        Assert.True(m.intersept);
+        Until(() => !m.gameObject.activeSelf);
+        Assert.Equal("Enemy Death Anim", jet.tag);
+        NoExceptions();
+    }
+
+    [Fact]
     public void L6_ColdLaunchDecoyedByFlares()
     {
         Buy(1);
