@@ -41,8 +41,6 @@ public class EnemyTests : GameTest
         return Vector3.Angle(new Vector3(f.x, 0, f.z), new Vector3(d.x, 0, d.z));
     }
 
-    static float Flat(Vector3 a, Vector3 b) => Vector3.Distance(new Vector3(a.x, 0, a.z), new Vector3(b.x, 0, b.z));
-
     string[] Feed()
     {
         Transform p = Obj("Kill Feed Panel").transform, f = p.GetChild(p.childCount - 1);
@@ -193,13 +191,13 @@ public class EnemyTests : GameTest
         Bomb bomb = All<Bomb>().Single();
         Vector3 start = bomb.transform.position, aim = bomb.target;
         Assert.Equal(0, aim.y);
-        Assert.True(Vector3.Distance(aim, new Vector3(bomber.target.position.x, 0, bomber.target.position.z)) <= 10);
+        Assert.True(Flat(aim, bomber.target.position) <= 10);
         Tick(60);
         Vector3 mid = bomb.transform.position;
         Assert.True(mid.y < start.y && Off(bomb.transform, aim) < 5);
         Until(() => !bomb.gameObject.activeSelf);
         Assert.True(Explosion(bomb.transform.position, out _) < 1);
-        Assert.True(Vector3.Distance(Vector3.Scale(bomb.transform.position, new Vector3(1, 0, 1)), aim) < 15);
+        Assert.True(Flat(bomb.transform.position, aim) < 15);
         Assert.Equal(120, building.BuldingHelthNumber());
         Until(() => !All<Bomb>().Any());
         Assert.Equal(-40, building.BuldingHelthNumber());

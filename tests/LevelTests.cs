@@ -13,7 +13,6 @@ public class LevelTests : GameTest
     // A save file read by a fresh menu, as when the game starts again.
     string Text(string name) => Get<Text>(name).text;
     string SaveFile() => File.ReadAllText(Path.Combine(Save, "playerInfo.dat"));
-    static float Flat(Vector3 a, Vector3 b) => Vector3.Distance(new Vector3(a.x, 0, a.z), new Vector3(b.x, 0, b.z));
 
     [Fact]
     public void L1_StartLevel()

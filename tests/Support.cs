@@ -56,6 +56,9 @@ public abstract class GameTest : IDisposable
         throw new MissingFieldException(name);
     }
 
+    // Distance on the ground plane, heights left out.
+    protected static float Flat(Vector3 a, Vector3 b) => Vector3.Distance(new Vector3(a.x, 0, a.z), new Vector3(b.x, 0, b.z));
+
     protected void NoExceptions() { Assert.DoesNotContain(Logs, l => l.StartsWith("Exception")); }
 
     public void Dispose()
