@@ -35,7 +35,7 @@ public static class LevelScene
             "accurasyReward", 100, "levelReward", 500 * level, "timeBetwenWaves", 3f,
             "waves", level == 1
                 ? new[] { Wave("Jet", 2, 2), Wave("Cruise", 1, 1) }
-                : new[] { Wave("Stealth", 1, 1, "Medium"), Wave("Bomber", 1, 1), Wave("Civilian", 1, 1), Wave("Jet", 3, 2, "Hard"), Wave("Cruise", 2, 2) });
+                : new[] { Wave("Stealth", 1, 1, "Medium"), Wave("Bomber", 1, 1), Wave("Civilian", 1, 1), Wave("Jet", 2, 2, "Medium"), Wave("Jet", 3, 2, "Hard"), Wave("Cruise", 2, 2) });
         Prefabs.Pooler();
         Prefabs.LevelAudioObject();
         B.Add<ObjectPooler>(B.Obj("Bullet Pool", null, Vector3.zero, "main"));

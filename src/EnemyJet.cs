@@ -323,12 +323,12 @@ public class EnemyJet : MonoBehaviour
         {
             missleImmunityTimer -= Time.deltaTime;
 
-            gameObject.tag = enemyFlaredTag;
+            if(gameObject.tag != enemyScript.enemyDeathTag) gameObject.tag = enemyFlaredTag;
             
 
             if(missleImmunityTimer < 0)
             {
-                gameObject.tag = enemyNormalTag;
+                if(gameObject.tag != enemyScript.enemyDeathTag) gameObject.tag = enemyNormalTag;
                 missleImmunity = false;
 
 

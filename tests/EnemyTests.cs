@@ -86,6 +86,28 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
+    public void L4_JetKilledUnderItsFlaresFalls()
+    {
+        Level(1);
+        Enemy jet = Next("Jet");
+        Until(() => Vector3.Distance(jet.transform.position, Controller.position) < 1700);
+        Run("click Weapons switsh");
+        for (int i = 0; i < 130 && jet.tag != "Enemy Flared"; i++, Tick(1)) Controller.LookAt(jet.transform.position);
+        Assert.Equal("Enemy Flared", jet.tag);
+        Run("click Weapons switsh");
+        Shoot(jet);
+        Assert.True(jet.GetComponent<EnemyJet>().missleImmunity);
+        for (float y = jet.transform.position.y + 1; jet.gameObject.activeSelf; Tick(1))
+        {
+            Assert.Equal("Enemy Death Anim", jet.tag);
+            Assert.True(jet.transform.position.y < y);
+            y = jet.transform.position.y;
+        }
+        Assert.Equal(1, NewSpawner.enemyesKilled);
+        NoExceptions();
+    }
+
+    [Fact]
     public void L4_GepardBulletsKillJet()
     {
         Reopen("{\"curentPlayer\":2,\"playerUnlock\":[true,true,true,false],\"levelsUnlocked\":1}");
@@ -107,7 +129,7 @@ public class EnemyTests : GameTest
     {
         Level(2);
         Enemy jet = null;
-        foreach (string kind in new[] { "Stealth", "Bomber", "Civilian", "Jet", "Jet", "Jet" }) Shoot(jet = Next(kind));
+        foreach (string kind in new[] { "Stealth", "Bomber", "Civilian", "Jet", "Jet", "Jet", "Jet", "Jet" }) Shoot(jet = Next(kind));
         Assert.DoesNotContain(jet.gameObject, Get<NewSpawner>("Spawner").enemysPoolInfo.Values.SelectMany(l => l));
         Assert.Equal(new[] { "Jet", "+50$" }, Feed());
         NoExceptions();
@@ -149,20 +171,44 @@ public class EnemyTests : GameTest
         NoExceptions();
     }
 
+    // Holds the missile lock on a jet; unless that brings its flares out, fires a missile and waits for
+    // the flares of the chase. True when the flares came on the lock.
+    bool FlaresOnLockElseChase(Enemy jet)
+    {
+        var flares = Field<ParticleSystem>(jet.GetComponent<EnemyJet>(), "flairLouncher");
+        for (int i = 0; i < 130; i++, Tick(1)) Controller.LookAt(jet.transform.position);
+        Assert.True(jet.GetComponent<EnemyJet>().isTargeted);
+        if (flares.isPlaying) return true;
+        Run("down Fire Buttons");
+        for (int i = 0; i < 300 && !flares.isPlaying; i++, Tick(1)) Controller.LookAt(jet.transform.position);
+        Assert.True(jet.GetComponent<EnemyJet>().isChasetByMissel && flares.isPlaying);
+        return false;
+    }
+
+    [Fact]
+    public void L7_MediumJetFlaresOnLockOrChaseAsItsNumberSays()
+    {
+        Level(2);
+        Until(() => NewSpawner.enemesActev.Any(e => e.name == "Jet(Clone)"), 12000);
+        Enemy first = NewSpawner.enemesActev.First(e => e.name == "Jet(Clone)");
+        Assert.Equal(Enemy.Difficulty.Medium, first.currentDiffculty);
+        Run("set Jet(Clone) EnemyJet randomForMediomFlares -1"); // the only jet up yet
+        Enemy second = Next("Jet", j => j != first);
+        Assert.True(Field<int>(second.GetComponent<EnemyJet>(), "randomForMediomFlares") >= 0);
+        Run("click Weapons switsh");
+        Assert.True(FlaresOnLockElseChase(first));
+        Assert.False(FlaresOnLockElseChase(second));
+        NoExceptions();
+    }
+
     [Fact]
     public void L7_HardJetFlaresOnlyWhenChased()
     {
         Level(2);
-        Until(() => NewSpawner.enemesActev.Any(e => e.name == "Jet(Clone)"), 12000);
-        Enemy jet = NewSpawner.enemesActev.First(e => e.name == "Jet(Clone)");
-        var flares = Field<ParticleSystem>(jet.GetComponent<EnemyJet>(), "flairLouncher");
+        Until(() => NewSpawner.enemesActev.Any(e => e.name == "Jet(Clone)" && e.currentDiffculty == Enemy.Difficulty.Hard), 15000);
+        Enemy jet = NewSpawner.enemesActev.First(e => e.name == "Jet(Clone)" && e.currentDiffculty == Enemy.Difficulty.Hard);
         Run("click Weapons switsh");
-        for (int i = 0; i < 130; i++, Tick(1)) Controller.LookAt(jet.transform.position);
-        Assert.True(jet.GetComponent<EnemyJet>().isTargeted);
-        Assert.False(flares.isPlaying);
-        Run("down Fire Buttons");
-        for (int i = 0; i < 300 && !flares.isPlaying; i++, Tick(1)) Controller.LookAt(jet.transform.position);
-        Assert.True(jet.GetComponent<EnemyJet>().isChasetByMissel && flares.isPlaying);
+        Assert.False(FlaresOnLockElseChase(jet));
         NoExceptions();
     }
 

@@ -209,6 +209,16 @@ public class MenuTests : GameTest
     }
 
     [Fact]
+    public void M8_QuitOnTheFrameAfterLevelLoads()
+    {
+        Run("call BaceUi LevelButton 1");
+        Tick(1);
+        Run("quit");
+        NoExceptions();
+        Assert.Equal(2, File.ReadAllLines(Path.Combine(Save, "log.txt")).Count(l => l.StartsWith("Log file created at: ")));
+    }
+
+    [Fact]
     public void M9_OrbitCamera()
     {
         Run("touch 0 moved 500 300 60 0");

@@ -71,8 +71,19 @@ namespace StandIn
             }
         }
 
+        // a scene asked for in one frame is loaded at the start of the next, before that frame's Starts
         public static void Frame()
         {
+            if (pendingLoad >= 0)
+            {
+                int index = pendingLoad;
+                pendingLoad = -1;
+                LoadScene(index);
+                foreach (AsyncOperation op in loads.Where(o => o.sceneIndex == index && o.allowSceneActivation).ToList())
+                {
+                    op.progress = 1f; op.isDone = true; loads.Remove(op);
+                }
+            }
             Time.frameCount++;
             Time.unscaledDeltaTime = FrameTime;
             Time.unscaledTime += FrameTime;
@@ -104,16 +115,6 @@ namespace StandIn
                 if (op.progress >= 0.9f && op.allowSceneActivation && pendingLoad < 0) pendingLoad = op.sceneIndex;
             }
             foreach (var d in destroys.Where(d => d.at <= Time.time).ToList()) { destroys.Remove(d); DestroyNow(d.obj); }
-            if (pendingLoad >= 0)
-            {
-                int index = pendingLoad;
-                pendingLoad = -1;
-                LoadScene(index);
-                foreach (AsyncOperation op in loads.Where(o => o.sceneIndex == index && o.allowSceneActivation).ToList())
-                {
-                    op.progress = 1f; op.isDone = true; loads.Remove(op);
-                }
-            }
         }
         public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
 
