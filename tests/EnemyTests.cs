@@ -8,9 +8,9 @@ public class EnemyTests : GameTest
 {
     Transform Controller => Obj("Controller").transform;
 
-    Enemy Next(string kind, Func<Enemy, bool> ok = null)
+    Enemy Next(string kind, Func<Enemy, bool> ok = null, int frames = 3000)
     {
-        for (int i = 0; i < 3000; i++, Tick(1))
+        for (int i = 0; i < frames; i++, Tick(1))
         {
             Enemy e = All<Enemy>().FirstOrDefault(x => x.name == kind + "(Clone)" && !x.isDeath && (ok == null || ok(x)));
             if (e != null) return e;
@@ -31,6 +31,12 @@ public class EnemyTests : GameTest
         }
         Run("up Gun Fire Button");
         Assert.True(until());
+    }
+
+    // Keeps the player's controller pointed at the enemy for at most the given frames, or until done holds.
+    void Track(Enemy e, int frames, Func<bool> done = null)
+    {
+        for (int i = 0; i < frames && (done == null || !done()); i++, Tick(1)) Controller.LookAt(e.transform.position);
     }
 
 
@@ -92,7 +98,7 @@ public class EnemyTests : GameTest
         Enemy jet = Next("Jet");
         Until(() => Vector3.Distance(jet.transform.position, Controller.position) < 1700);
         Run("click Weapons switsh");
-        for (int i = 0; i < 130 && jet.tag != "Enemy Flared"; i++, Tick(1)) Controller.LookAt(jet.transform.position);
+        Track(jet, 130, () => jet.tag == "Enemy Flared");
         Assert.Equal("Enemy Flared", jet.tag);
         Run("click Weapons switsh");
         Shoot(jet);
@@ -161,7 +167,7 @@ public class EnemyTests : GameTest
         Level(1);
         Enemy jet = Next("Jet"), other = Next("Jet", j => j != jet);
         Run("click Weapons switsh");
-        for (int i = 0; i < 130; i++, Tick(1)) Controller.LookAt(jet.transform.position);
+        Track(jet, 130);
         Assert.True(jet.GetComponent<EnemyJet>().isTargeted);
         Assert.True(Field<ParticleSystem>(jet.GetComponent<EnemyJet>(), "flairLouncher").isPlaying);
         Assert.Equal("Enemy Flared", jet.tag);
@@ -176,11 +182,11 @@ public class EnemyTests : GameTest
     bool FlaresOnLockElseChase(Enemy jet)
     {
         var flares = Field<ParticleSystem>(jet.GetComponent<EnemyJet>(), "flairLouncher");
-        for (int i = 0; i < 130; i++, Tick(1)) Controller.LookAt(jet.transform.position);
+        Track(jet, 130);
         Assert.True(jet.GetComponent<EnemyJet>().isTargeted);
         if (flares.isPlaying) return true;
         Run("down Fire Buttons");
-        for (int i = 0; i < 300 && !flares.isPlaying; i++, Tick(1)) Controller.LookAt(jet.transform.position);
+        Track(jet, 300, () => flares.isPlaying);
         Assert.True(jet.GetComponent<EnemyJet>().isChasetByMissel && flares.isPlaying);
         return false;
     }
@@ -189,8 +195,7 @@ public class EnemyTests : GameTest
     public void L7_MediumJetFlaresOnLockOrChaseAsItsNumberSays()
     {
         Level(2);
-        Until(() => NewSpawner.enemesActev.Any(e => e.name == "Jet(Clone)"), 12000);
-        Enemy first = NewSpawner.enemesActev.First(e => e.name == "Jet(Clone)");
+        Enemy first = Next("Jet", null, 12000);
         Assert.Equal(Enemy.Difficulty.Medium, first.currentDiffculty);
         Run("set Jet(Clone) EnemyJet randomForMediomFlares -1"); // the only jet up yet
         Enemy second = Next("Jet", j => j != first);
@@ -205,8 +210,7 @@ public class EnemyTests : GameTest
     public void L7_HardJetFlaresOnlyWhenChased()
     {
         Level(2);
-        Until(() => NewSpawner.enemesActev.Any(e => e.name == "Jet(Clone)" && e.currentDiffculty == Enemy.Difficulty.Hard), 15000);
-        Enemy jet = NewSpawner.enemesActev.First(e => e.name == "Jet(Clone)" && e.currentDiffculty == Enemy.Difficulty.Hard);
+        Enemy jet = Next("Jet", e => e.currentDiffculty == Enemy.Difficulty.Hard, 15000);
         Run("click Weapons switsh");
         Assert.False(FlaresOnLockElseChase(jet));
         NoExceptions();
@@ -322,7 +326,7 @@ public class EnemyTests : GameTest
         Assert.True(Off(plane.transform, plane.target.position) < 0.1f);
         Run("click Weapons switsh");
         Run("down Missile Fire Button");
-        for (int i = 0; i < 1500 && !plane.isDeath; i++, Tick(1)) Controller.LookAt(plane.transform.position);
+        Track(plane, 1500, () => plane.isDeath);
         Run("up Missile Fire Button");
         Assert.True(plane.isDeath);
         Assert.Equal(new[] { "Civilian", "+-100$" }, Feed());
