@@ -163,11 +163,12 @@ public class BaceUi : MonoBehaviour
 
     public void NextPlayer()
     {
-        players[selectedPlayer].playerPrefab.SetActive(false);
+        UnloadGunPrefab();
 
         selectedPlayer = (selectedPlayer + 1) % players.Length;
 
-        players[selectedPlayer].playerPrefab.SetActive(true);
+        LoadGunPrefab(players[selectedPlayer].playerPrefab);
+        UpdateStats(selectedPlayer);
 
         UpdateUi();
     }
@@ -177,7 +178,7 @@ public class BaceUi : MonoBehaviour
     public void PreviousPlayer()
     {
 
-        players[selectedPlayer].playerPrefab.SetActive(false);
+        UnloadGunPrefab();
 
         selectedPlayer--;
 
@@ -187,7 +188,8 @@ public class BaceUi : MonoBehaviour
         }
 
 
-        players[selectedPlayer].playerPrefab.SetActive(true);
+        LoadGunPrefab(players[selectedPlayer].playerPrefab);
+        UpdateStats(selectedPlayer);
         UpdateUi();
     }
 

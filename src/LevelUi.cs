@@ -200,7 +200,7 @@ public class LevelUi : MonoBehaviour
         if (SceneManager.GetActiveScene().buildIndex + 1 <= SaveManger.saveInstance.numberOfLevels)
         {
             LevelManager.LevelManagerInstance.LoadScene(SceneManager.GetActiveScene().buildIndex + 1);
-            Debug.Log("lev " + SceneManager.GetActiveScene().buildIndex.ToString() + 1);
+            Debug.Log("lev " + (SceneManager.GetActiveScene().buildIndex + 1).ToString());
         }
         else
         {

@@ -69,6 +69,8 @@ public class SaveManger : MonoBehaviour
     }
     public void Save()
     {
+        // Cleared data stays cleared for the rest of the session: nothing writes the old progress back.
+        if (clear) return;
         PlayerData_Storage playerData = new PlayerData_Storage();
         playerData.curentPlayer = curentPlayer;
         playerData.money = money;

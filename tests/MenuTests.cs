@@ -52,11 +52,19 @@ public class MenuTests : GameTest
         Assert.True(Shown("Buy Button"));
         Assert.Equal("500", Text("Buy Price"));
         Run("click Next Player");
+        Tick(1);
+        Assert.True(Obj("Gepard Display(Clone)").activeInHierarchy);
+        Assert.Null(Obj("Shilka Display(Clone)"));
+        Assert.Equal("Gepard", Get<TMP_Text>("Player Name").text);
         Assert.Equal("2000", Text("Buy Price"));
         Run("click Next Player");
         Assert.True(Shown("Play Button"));
         Assert.False(Shown("Buy Button"));
         Run("click Previous Player");
+        Tick(1);
+        Assert.True(Obj("Gepard Display(Clone)").activeInHierarchy);
+        Assert.Null(Obj("Tunguska Display(Clone)"));
+        Assert.Equal(20, Get<Slider>("Gun Damege Slider").value);
         Assert.Equal("2000", Text("Buy Price"));
         Assert.False(Shown("Play Button"));
     }
@@ -190,6 +198,10 @@ public class MenuTests : GameTest
     {
         Run("call BaceUi AddMoney 250");
         Run("click Clear Data");
+        Assert.False(File.Exists(SaveFile));
+        Run("click Settings Button");
+        Run("click Exit Settings");
+        Run("call BaceUi AddMoney 250");
         Assert.False(File.Exists(SaveFile));
         Run("quit");
         Assert.False(File.Exists(SaveFile));
