@@ -28,7 +28,8 @@ public class BuldingDeathAnim : MonoBehaviour
     {
         // DOMoveY moves to an absolute world Y, not by an offset.
         fallBulding.transform.DOMoveY(fallDestance, fallTime);
-        buldingSmoke.main.duration.CompareTo(buldingSmokeDuration);
+        ParticleSystem.MainModule smokeMain = buldingSmoke.main;
+        smokeMain.duration = buldingSmokeDuration;
         buldingSmoke.Play();
 
         // The sound, the sinking and the gravel growth all run for fallTime, so they end together.

@@ -29,7 +29,7 @@ public class BuldingHealth : MonoBehaviour
 
     private void OnCollisionEnter(Collision collision)
     {
-        if (health <= 0)
+        if (health <= 0 && s.targets.Contains(transform))
         {
        
             // targetUI and targets are parallel lists. The UI entry is removed first, while

@@ -229,6 +229,8 @@ public class LevelAudio : MonoBehaviour
         directionList.Remove(enemy);
         isSoundAvalibl = true;
         enemySoudeClip.Stop();
+        enemySound.transform.SetParent(transform);
+        enemySound.transform.localPosition = Vector3.zero;
     }
 
     public void PlayCruseFlyby(Transform parent)

@@ -284,6 +284,8 @@ public class NewSpawner : MonoBehaviour
                 Enemy enemy = Instantiate(_wave.enemyPrefab, spawnPos.position, spawnPos.rotation);
                 enemy.levelUi = levelUi;
                 TargetSelecter(enemy, spawnPos);
+                enemy.currentDiffculty = _wave.difficulty;
+                LevelAudio.Instance.GetDirectionForSound(enemy.transform.position, enemy);
 
                 enemesActev.Add(enemy);
                 noSpawn.Add(spawnPos);
@@ -400,6 +402,7 @@ public class NewSpawner : MonoBehaviour
                 }
                 
             }
+        nearestDistance = 0f;
         foreach (Transform s in s.spawonpoints)
         {
             Vector3 dif = s.position - mySpone.position;
@@ -452,6 +455,9 @@ public class NewSpawner : MonoBehaviour
         levelReward = 0;
         enemyKillsReward = 0;
         numberOfEnemyInAllWaves = 0;
+        noumberOfBombsForLevel = 0;
+        bigstNumberEnemysInWavs = 0;
+        SceneManager.sceneUnloaded -= OnScenUnloaded;
     }
 
 }

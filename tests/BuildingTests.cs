@@ -58,6 +58,25 @@ public class BuildingTests : GameTest
     }
 
     [Fact]
+    public void L11_HitsWhileItBlinksAndFallsChangeNothing()
+    {
+        Reopen("{\"curentPlayer\":2,\"playerUnlock\":[true,true,true,false],\"levelsUnlocked\":1}");
+        Level(1);
+        var building = Get<BuldingHealth>("Hangar");
+        building.Bdameg(200);
+        Run("set Controller Transform eulerAngles 0,-135,0");
+        Seconds(2.5f);
+        Run("down Gun Fire Button");
+        Seconds(3); // the first bullet starts the fall, the others hit the blinking and falling building
+        Run("up Gun Fire Button");
+        Assert.Equal(3, Get<TaScolecter>("main_level").targets.Count);
+        Assert.Equal(3, Marks());
+        Seconds(2);
+        Assert.True(building == null);
+        NoExceptions();
+    }
+
+    [Fact]
     public void L19_PooledExplosionSwitchesOff()
     {
         Level(1);

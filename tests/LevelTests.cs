@@ -44,6 +44,30 @@ public class LevelTests : GameTest
     }
 
     [Fact]
+    public void L1_NextLevelCountsItsOwnBombs()
+    {
+        Level(1);
+        Run("call LevelUi NextLevel");
+        Tick(10);
+        var bombs = Get<BombsAndMissileAndEffectPooling>("Object Pooler").bombsAndMissilesAndEffects.Values.First();
+        Assert.Equal(4, bombs.Count); // as when level 2 is the first level played
+        Assert.Equal(3, NewSpawner.bigstNumberEnemysInWavs);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void L1_BackupEnemyGetsWaveDifficultyAndSoundDirection()
+    {
+        Level(2);
+        var pool = Get<NewSpawner>("Spawner").enemysPoolInfo.Values.SelectMany(l => l).ToList();
+        Until(() => NewSpawner.enemesActev.Any(e => !pool.Contains(e.gameObject)), 30000); // the third jet of a wave of 3 with 2 at a time
+        Enemy jet = NewSpawner.enemesActev.Single(e => !pool.Contains(e.gameObject));
+        Assert.Equal(Enemy.Difficulty.Hard, jet.currentDiffculty);
+        Assert.Contains(jet.enemyDirection, new[] { "north", "south", "east", "west" });
+        NoExceptions();
+    }
+
+    [Fact]
     public void L12_WinLevel()
     {
         Level(1);
