@@ -237,7 +237,7 @@ public class Enemy : MonoBehaviour
         }
         else
         {
-            
+            if (!collision.gameObject.GetComponent<Damage>()) return;
             float dmg = collision.gameObject.GetComponent<Damage>().DamegAmunt();
             Demage(dmg);
             if (healthPercentag <= 50)

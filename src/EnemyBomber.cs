@@ -193,7 +193,7 @@ public class EnemyBomber : MonoBehaviour
             }
         }
 
-        if (enemyScript.targetDestans <= bombingZone && isBombDropt == false)
+        if (enemyScript.targetDestans <= bombingZone && isBombDropt == false && !enemyScript.isDeath)
         {
             if (bombIndx < numberOfBombs)
             {
@@ -288,7 +288,7 @@ public class EnemyBomber : MonoBehaviour
 
         float roll = Mathf.Clamp(m_tilt, -tiltAng, tiltAng);
 
-        transform.rotation = Quaternion.Euler(transform.rotation.x, transform.eulerAngles.y + yaw, roll);
+        transform.rotation = Quaternion.Euler(transform.eulerAngles.x, transform.eulerAngles.y + yaw, roll);
     }
 
     private void AltContUoD(float curentAlt, float wantidAlt, int UpODo)

@@ -142,6 +142,8 @@ public class EnemyCruseMissile : MonoBehaviour
         
         CameraShakeControler.Instance.CameraShake(0.5f);
         LevelAudio.Instance.PlayExplosionSoundEffict(explosionSound, 250f, transform);
+        LevelAudio.Instance.StopCruseFlyby();
+        ResetCruse();
         enemyScript.RemoveCruise();
 
     }

@@ -311,6 +311,8 @@ public class EnemyJet : MonoBehaviour
                 Flares();
                 flares--;
                 missleImmunity = true;
+                timeToFireFlares = 2f;
+                missleImmunityTimer = 3f;
                 
                 flarePosition = transform.position;
                 
@@ -408,7 +410,7 @@ public class EnemyJet : MonoBehaviour
 
         var finalTilt = Mathf.Clamp(m_tilt, -tiltAng, tiltAng);
 
-        transform.rotation = Quaternion.Euler(transform.rotation.x, transform.eulerAngles.y + yaw, finalTilt);
+        transform.rotation = Quaternion.Euler(transform.eulerAngles.x, transform.eulerAngles.y + yaw, finalTilt);
     }
 
     private void AltContUoD(float curentAlt, float wantidAlt, int UpODo)

@@ -54,18 +54,19 @@ public class RecordContr : MonoBehaviour
         if (Input.GetMouseButton(0))
         {
             float turretInputY = Input.GetAxis("Mouse Y");
-            // Pitch shares turretRotationSpeed with yaw.
-            gunTransform.Rotate(Vector3.right * turretInputY * turretRotationSpeed * 100 * Time.deltaTime);
+            // Pitch shares turretRotationSpeed with yaw and stays between minPitch and maxPitch.
+            float pitch = (gunTransform.localEulerAngles.x + 180) % 360 - 180;
+            gunTransform.Rotate(Vector3.right * (Mathf.Clamp(pitch + turretInputY * turretRotationSpeed * 100 * Time.deltaTime, minPitch, maxPitch) - pitch));
         }
         if (folow)
         {
             var dir = target.position - turretTransform.position;
             var dir1 = target.position - gunTransform.position;
             // Heading to the target in degrees around world Y, measured from +Z: a target along +X
-            // gives 90.
+            // gives 90. At -90 on X the Y and Z angles both turn about world up, so Z alone carries it.
             float targetAngley = Mathf.Atan2(dir.x, dir.z) * Mathf.Rad2Deg;
 
-            Quaternion targetRotationY = Quaternion.Euler(-90, turretTransform.rotation.y, targetAngley);
+            Quaternion targetRotationY = Quaternion.Euler(-90, 0, targetAngley);
             // The Slerp factor is speed × deltaTime; at 50 and 0.02 s it reaches 1, so the turret
             // snaps straight to the aim.
             turretTransform.rotation = Quaternion.Slerp(turretTransform.rotation, targetRotationY ,
@@ -82,7 +83,7 @@ public class RecordContr : MonoBehaviour
             var dir = target.position - missleBace.position;
             var dir1 = target.position - misslePod.position;
             float targetAngley = Mathf.Atan2(dir.x, dir.z) * Mathf.Rad2Deg;
-            Quaternion targetRotationY = Quaternion.Euler(-90, missleBace.rotation.y, targetAngley);
+            Quaternion targetRotationY = Quaternion.Euler(-90, 0, targetAngley);
             missleBace.rotation = Quaternion.Slerp(missleBace.rotation, targetRotationY,
             turretRotationSpeed * Time.deltaTime);
             Quaternion targetRotation1 = Quaternion.LookRotation(dir1);

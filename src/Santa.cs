@@ -77,9 +77,9 @@ public class Santa : MonoBehaviour
     }
     private void Health()
     {
-        // Needs exact equality with half the start value: with strtHealth 20, the break-up happens
+        // Runs once health is down to half the start value: with strtHealth 20 at health 10, with 21
         // at health 10.
-        if (m == 1 && health == strtHealth / 2)
+        if (m == 1 && health <= strtHealth / 2)
         {
             // Releases the first four reindeer, so both arrays need at least four entries.
             for (int i = 0; i <= 3; i++)

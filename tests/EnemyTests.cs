@@ -114,6 +114,22 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
+    public void L4_JetMeetsAircraftWithoutDamageUnharmed()
+    {
+        Level(1);
+        Enemy jet = Next("Jet");
+        var plane = new GameObject("Aircraft");
+        plane.AddComponent<SphereCollider>().radius = 8;
+        plane.AddComponent<Rigidbody>().useGravity = false;
+        plane.transform.position = jet.transform.position + jet.transform.forward * 60;
+        Tick(60);
+        Assert.True(jet.transform.position.z < plane.transform.position.z - 20);
+        Assert.Equal(100, jet.healthPercentag);
+        Assert.Equal("Enemy Normal", jet.tag);
+        NoExceptions();
+    }
+
+    [Fact]
     public void L4_GepardBulletsKillJet()
     {
         Reopen("{\"curentPlayer\":2,\"playerUnlock\":[true,true,true,false],\"levelsUnlocked\":1}");
@@ -173,6 +189,26 @@ public class EnemyTests : GameTest
         Assert.Equal("Enemy Flared", jet.tag);
         Assert.False(Field<ParticleSystem>(other.GetComponent<EnemyJet>(), "flairLouncher").isPlaying);
         Seconds(3.1f);
+        Assert.Equal("Enemy Normal", jet.tag);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void L7_JetWithTwoFlareReleases()
+    {
+        Level(1);
+        Run("set Jet(Clone) EnemyJet howManyFlareTimes 2");
+        Enemy jet = Next("Jet");
+        var flares = jet.GetComponent<EnemyJet>();
+        Run("click Weapons switsh");
+        Track(jet, 130, () => jet.tag == "Enemy Flared");
+        Vector3 first = flares.flarePosition;
+        Seconds(1.8f);
+        Assert.Equal(first, flares.flarePosition);
+        Until(() => flares.flarePosition != first, 30);
+        Seconds(2.9f);
+        Assert.Equal("Enemy Flared", jet.tag);
+        Seconds(0.2f);
         Assert.Equal("Enemy Normal", jet.tag);
         NoExceptions();
     }
@@ -253,6 +289,23 @@ public class EnemyTests : GameTest
         Assert.Equal(-40, building.BuldingHelthNumber());
         Until(() => !bomber.gameObject.activeSelf, 3000);
         Assert.True(Flat(bomber.transform.position, exit.position) <= 40);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void L8_BomberShotDownInItsZoneDropsNoMoreBombs()
+    {
+        Level(2);
+        Shoot(Next("Stealth"));
+        Enemy bomber = Next("Bomber");
+        Until(() => Flat(bomber.transform.position, bomber.target.position) <= 500, 4000);
+        Shoot(bomber, () => bomber.healthPercentag <= 50);
+        Until(() => Flat(bomber.transform.position, bomber.target.position) <= 200);
+        Shoot(bomber);
+        int dropped = All<Bomb>().Count();
+        Assert.True(bomber.targetDestans <= 150 && dropped == 1);
+        Seconds(2.5f);
+        Assert.Equal(dropped, All<Bomb>().Count());
         NoExceptions();
     }
 
