@@ -244,7 +244,7 @@ public class NewSpawner : MonoBehaviour
                     #region chatgpt
                     Enemy enemy;
                     
-                    enemy = PooledEnemy(_wave.enemyPrefab.gameObject.name, spawnPos);
+                    enemy = PooledEnemy(_wave.enemyPrefab.gameObject.name, spawnPos, _wave.difficulty);
                     enemy.levelUi = levelUi;
                     TargetSelecter(enemy, spawnPos);
 
@@ -281,11 +281,10 @@ public class NewSpawner : MonoBehaviour
             {
                 int randomStartPos = UnityEngine.Random.Range(0, s.spawonpoints.Count);
                 var spawnPos = s.spawonpoints[randomStartPos];
-                Enemy enemy = Instantiate(_wave.enemyPrefab, spawnPos.position, spawnPos.rotation);
+                Enemy enemy = PooledEnemy(_wave.enemyPrefab.gameObject.name, spawnPos, _wave.difficulty);
                 enemy.levelUi = levelUi;
                 TargetSelecter(enemy, spawnPos);
                 enemy.currentDiffculty = _wave.difficulty;
-                LevelAudio.Instance.GetDirectionForSound(enemy.transform.position, enemy);
 
                 enemesActev.Add(enemy);
                 noSpawn.Add(spawnPos);
@@ -419,7 +418,7 @@ public class NewSpawner : MonoBehaviour
         enemy.target = target;
         enemy.alterTarget = nearestAlterTarget;
     }
-    Enemy PooledEnemy(string gameObjectName, Transform spawnPos)
+    Enemy PooledEnemy(string gameObjectName, Transform spawnPos, Enemy.Difficulty difficulty)
     {
 
         foreach (KeyValuePair<GameObject, List<GameObject>> pair in enemysPoolInfo)
@@ -433,6 +432,8 @@ public class NewSpawner : MonoBehaviour
                         Enemy enemy = pair.Value[i].GetComponent<Enemy>();
                         enemy.transform.position = spawnPos.position;
                         enemy.transform.rotation = spawnPos.rotation;
+                        // Set before OnEnable, which picks the kill reward by difficulty.
+                        enemy.currentDiffculty = difficulty;
                         enemy.gameObject.SetActive(true);
                         
                         LevelAudio.Instance.GetDirectionForSound(enemy.transform.position,enemy);

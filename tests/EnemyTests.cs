@@ -151,9 +151,12 @@ public class EnemyTests : GameTest
     {
         Level(2);
         Enemy jet = null;
-        foreach (string kind in new[] { "Stealth", "Bomber", "Civilian", "Jet", "Jet", "Jet", "Jet", "Jet" }) Shoot(jet = Next(kind));
-        Assert.DoesNotContain(jet.gameObject, Get<NewSpawner>("Spawner").enemysPoolInfo.Values.SelectMany(l => l));
-        Assert.Equal(new[] { "Jet", "+50$" }, Feed());
+        var rewards = new System.Collections.Generic.List<string>();
+        foreach (string kind in new[] { "Stealth", "Bomber", "Civilian", "Jet", "Jet", "Jet", "Jet", "Jet" }) { Shoot(jet = Next(kind)); rewards.Add(Feed()[1]); }
+        Assert.Contains(jet.gameObject, Get<NewSpawner>("Spawner").enemysPoolInfo.Values.SelectMany(l => l));
+        Assert.Equal(Enemy.Difficulty.Hard, jet.currentDiffculty);
+        Assert.NotEmpty(jet.enemyDirection);
+        Assert.Equal(new[] { "+100$", "+80$", "+-100$", "+100$", "+100$", "+150$", "+150$", "+150$" }, rewards); // Medium twice, Hard three times the reward
         NoExceptions();
     }
 

@@ -56,18 +56,6 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void L1_BackupEnemyGetsWaveDifficultyAndSoundDirection()
-    {
-        Level(2);
-        var pool = Get<NewSpawner>("Spawner").enemysPoolInfo.Values.SelectMany(l => l).ToList();
-        Until(() => NewSpawner.enemesActev.Any(e => !pool.Contains(e.gameObject)), 30000); // the third jet of a wave of 3 with 2 at a time
-        Enemy jet = NewSpawner.enemesActev.Single(e => !pool.Contains(e.gameObject));
-        Assert.Equal(Enemy.Difficulty.Hard, jet.currentDiffculty);
-        Assert.Contains(jet.enemyDirection, new[] { "north", "south", "east", "west" });
-        NoExceptions();
-    }
-
-    [Fact]
     public void L12_WinLevel()
     {
         Level(1);
