@@ -89,26 +89,6 @@ public class Gun : MonoBehaviour
     {
         paudio= GetComponent<PlayerAudio>();
         arrayIndex = 0;
-        //if is object type it finds the object pool manager and sets up the pool
-        if (currentProjectile ==ProjectileType.Object)
-        {
-            objectPooler = GameObject.FindGameObjectWithTag("main").GetComponent<ObjectPooler>();
-            objectPooler.pooledObject = bulletPrefab;
-            objectPooler.pooledAmount = maxNumProjectile;
-            objectPooler.speed = speed;
-            objectPooler.time = distanc/speed;
-            objectPooler.willGrow = false;
-        }
-
-    }
-
-    //asigning gunType to the currently used gun, for multiple barels and oneBarrel just assing them in corelation to the array count
-    //and adjusting the size speed time to hit and gravity to bullet with the caliber
-    private void Start()
-    {
-        arrayIndex = 0;
-        playerui = GetComponent<Playerui>();
-
         //asigning fire to the correct gun type
         switch (currentGunType)
         {
@@ -122,6 +102,26 @@ public class Gun : MonoBehaviour
                 Player.Fire += MultipleBarreles;
                 break;
         }
+        //if is object type it finds the object pool manager and sets up the pool
+        if (currentProjectile ==ProjectileType.Object)
+        {
+            objectPooler = GameObject.FindGameObjectWithTag("main").GetComponent<ObjectPooler>();
+            objectPooler.pooledObject = bulletPrefab;
+            objectPooler.pooledAmount = maxNumProjectile;
+            objectPooler.speed = speed;
+            objectPooler.time = (float)distanc/speed;
+            objectPooler.willGrow = false;
+        }
+
+    }
+
+    //asigning gunType to the currently used gun, for multiple barels and oneBarrel just assing them in corelation to the array count
+    //and adjusting the size speed time to hit and gravity to bullet with the caliber
+    private void Start()
+    {
+        arrayIndex = 0;
+        playerui = GetComponent<Playerui>();
+
         //setting gun damege
         particlePlace.GetComponent<Damage>().SetDameg(gunDamege);
 

@@ -168,7 +168,7 @@ public class Inputp : MonoBehaviour
             {
                 x -= 360.0f;
             }
-            x = Mathf.Clamp(x - lookInput.y, mozzleMaxRotation, mozzleMinRotation);
+            x = Mathf.Clamp(x, mozzleMaxRotation, mozzleMinRotation);
 
             controller.rotation = Quaternion.Euler(x, y, initialRotation.z);
 
@@ -194,7 +194,7 @@ public class Inputp : MonoBehaviour
                 x -= 360.0f;
             }
 
-            x = Mathf.Clamp(x - lookInput.y, mozzleMaxRotation, mozzleMinRotation);
+            x = Mathf.Clamp(x, mozzleMaxRotation, mozzleMinRotation);
             controller.rotation = Quaternion.Euler(x, y, initialRotation.z);
 
 

@@ -50,6 +50,7 @@ public class Missle : MonoBehaviour
     float orignalMissidTimer;
     float orignalAccelerationActivTime;
     float orignaAccelerationTime;
+    float orignalMissileSpeed;
    
   
 
@@ -60,6 +61,7 @@ public class Missle : MonoBehaviour
      
         orignalAccelerationActivTime = accelerateActivTime;
         orignaAccelerationTime = accelerationTime;
+        orignalMissileSpeed = missileSpeed;
 
     }
 
@@ -150,6 +152,7 @@ public class Missle : MonoBehaviour
         missedTimer = orignalMissidTimer;
         accelerateActivTime = orignalAccelerationActivTime;
         accelerationTime = orignaAccelerationTime;
+        missileSpeed = orignalMissileSpeed;
         target = null;
         targetAlt = 0;
         chaseFlair = false;
@@ -267,10 +270,10 @@ public class Missle : MonoBehaviour
         // Calculate the time it takes for the rocket to reach the target
         float timeToTarget = Vector3.Distance(transform.position,target.position)/ missileSpeed;
 
-        Vector3 targetVelocity = (target.position - transform.position).normalized;
+        Vector3 targetVelocity = target.GetComponent<Enemy>().velosty.normalized;
 
         // Calculate the predicted position of the target at the time of intercept
-        Vector3 predictedPosition = target.position - targetVelocity * tarSpeed * timeToTarget;
+        Vector3 predictedPosition = target.position + targetVelocity * tarSpeed * timeToTarget;
         float test =  Vector3.Distance(transform.position, predictedPosition);
        
 

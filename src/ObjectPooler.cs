@@ -44,6 +44,8 @@ public class ObjectPooler : MonoBehaviour
         if (willGrow)
         {
             GameObject obj = Instantiate(pooledObject);
+            obj.GetComponent<Bullet>().speed = speed;
+            obj.GetComponent<Bullet>().time = time;
             pooledObjects.Add(obj);
             return obj;
         }

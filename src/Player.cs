@@ -203,10 +203,10 @@ public class Player : MonoBehaviour
             Ray ray = new Ray(camTransform.position, camTransform.forward);
             Vector3 lookDirection = ray.direction;
 
-            Vector3 enemyPosition = radarp.enemyInsidZoon[i].transform.position - ray.origin;
-            lookpersntage = Vector3.Dot(lookDirection.normalized, enemyPosition.normalized);
             if (radarp.enemyInsidZoon[i] != null)
             {
+                Vector3 enemyPosition = radarp.enemyInsidZoon[i].transform.position - ray.origin;
+                lookpersntage = Vector3.Dot(lookDirection.normalized, enemyPosition.normalized);
                 if (lookpersntage > threshhold && lookpersntage > currentView && radarp.enemyInsidZoon[i].tag != "Enemy Death Anim")
                 {
                     target = radarp.enemyInsidZoon[i].transform;

@@ -54,7 +54,7 @@ public class PlayerAudio : MonoBehaviour
         reverbZone = Instantiate(reverbZonePrefab, transform);
         reverbZone.SetActive(false);
     }
-    void Start()
+    void OnEnable()
     {
         Player.Fire += MinigunSound;
         Player.FireStopp += MinigunEco;

@@ -135,7 +135,7 @@ public class Playerui : MonoBehaviour
     {
         if (zoomTo != null)
         {
-            Vector3 zoonTarget = transform.position + zoomTo.position;
+            Vector3 zoonTarget = zoomTo.position - transform.position;
             zoonTarget.z = Mathf.Abs(zoonTarget.z / 2);
             cameraFollowObjict.localPosition =
                 new Vector3(cameraFollowObjict.localPosition.x, cameraFollowObjict.localPosition.y,

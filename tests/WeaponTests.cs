@@ -32,11 +32,11 @@ public class WeaponTests : GameTest
         Run("touch 0 began 300 500"); Tick(1);
         Run("touch 0 moved 300 500 30 6"); Tick(30);
         Near(75, Turret("Controller").eulerAngles.y);
-        Near(300, Turret("Controller").eulerAngles.x);
+        Near(315, Turret("Controller").eulerAngles.x);
         Near(30, Turret("Bace").eulerAngles.y);
         Run("touch 0 ended 300 500"); Tick(60);
         Near(75, Turret("Bace").eulerAngles.y);
-        Near(300, Turret("Mozzle").eulerAngles.x);
+        Near(315, Turret("Mozzle").eulerAngles.x);
         Run("touch 1 began 1500 500"); Tick(1);
         Run("touch 1 moved 1500 500 30 6"); Tick(30);
         Near(75, Turret("Controller").eulerAngles.y);
@@ -87,6 +87,10 @@ public class WeaponTests : GameTest
         Assert.True(Get<AudioSource>("Gun Eco").isPlaying);
         Tick(30);
         Assert.Equal(10, NewSpawner.shotsFired);
+        Run("set Shilka(Clone) Gun enabled false");
+        Run("set Shilka(Clone) Gun enabled true");
+        Run("down Fire Buttons"); Tick(60); Run("up Fire Buttons");
+        Assert.Equal(20, NewSpawner.shotsFired); // fires again once switched back on
         NoExceptions();
     }
 
@@ -180,6 +184,10 @@ public class WeaponTests : GameTest
         Until(() => !m.gameObject.activeSelf);
         Assert.Equal("Enemy Death Anim", jet.tag);
         Assert.InRange(Vector3.Distance(Turret("Missile Explosion(Clone)").position, jet.transform.position), 0, 20);
+        LockOn(Jets.First(j => j != jet)); // the pool hands the same missile out again, at its launch speed
+        Run("down Fire Buttons"); Tick(1); Run("up Fire Buttons");
+        Assert.Same(m, Flying);
+        Assert.InRange(m.missileSpeed, 120, 121);
         NoExceptions();
     }
 
