@@ -115,7 +115,7 @@ public class Gun : MonoBehaviour
 
     }
 
-    //asigning gunType to the currently used gun, for multiple barels and oneBarrel just assing them in corelation to the array count
+    //asigning gunType to the currently used gun (in OnEnable, so again after each disable), for multiple barels and oneBarrel just assing them in corelation to the array count
     //and adjusting the size speed time to hit and gravity to bullet with the caliber
     private void Start()
     {

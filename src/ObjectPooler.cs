@@ -44,6 +44,7 @@ public class ObjectPooler : MonoBehaviour
         if (willGrow)
         {
             GameObject obj = Instantiate(pooledObject);
+            obj.SetActive(false);
             obj.GetComponent<Bullet>().speed = speed;
             obj.GetComponent<Bullet>().time = time;
             pooledObjects.Add(obj);
