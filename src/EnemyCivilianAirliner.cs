@@ -48,7 +48,6 @@ public class EnemyCivilianAirliner : MonoBehaviour
     private void OnEnable()
     {
         target = enemyScript.target;
-        if (target != null) targetPos = new Vector3(target.position.x, 30, target.position.z);
         posOneTime = false;
         samblTime = 0;
     }
