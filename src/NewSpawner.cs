@@ -284,7 +284,6 @@ public class NewSpawner : MonoBehaviour
                 Enemy enemy = PooledEnemy(_wave.enemyPrefab.gameObject.name, spawnPos, _wave.difficulty);
                 enemy.levelUi = levelUi;
                 TargetSelecter(enemy, spawnPos);
-                enemy.currentDiffculty = _wave.difficulty;
 
                 enemesActev.Add(enemy);
                 noSpawn.Add(spawnPos);
