@@ -241,14 +241,12 @@ public class NewSpawner : MonoBehaviour
                 }
                 if (!noSpawn.Contains(spawnPos))
                 {
-                    #region chatgpt
                     Enemy enemy;
                     
                     enemy = PooledEnemy(_wave.enemyPrefab.gameObject.name, spawnPos, _wave.difficulty);
                     enemy.levelUi = levelUi;
                     TargetSelecter(enemy, spawnPos);
 
-                    #endregion chatgpt
 
                     enemy.currentDiffculty = _wave.difficulty;
                     enemesActev.Add(enemy);
