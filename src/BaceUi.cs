@@ -333,7 +333,7 @@ public class BaceUi : MonoBehaviour
 
     void UpdateStats(int playerIndex)
     {
-        PlayerName.text = playerStats[playerIndex].playerName.ToString();
+        PlayerName.text = playerStats[playerIndex].playerName;
 
         gunDamege.text = playerStats[playerIndex].gunDameg.ToString();
         gunRange.text = playerStats[playerIndex].gunRange.ToString();

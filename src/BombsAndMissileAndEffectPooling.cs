@@ -106,7 +106,7 @@ public class BombsAndMissileAndEffectPooling : MonoBehaviour
                         bombExpl.transform.localScale = new Vector3(4, 4, 4);
                     }
 
-                    bombExpl.gameObject.SetActive(true);
+                    bombExpl.SetActive(true);
 
                     return bombExpl;
                 }
@@ -156,7 +156,7 @@ public class BombsAndMissileAndEffectPooling : MonoBehaviour
                     mis.transform.position = spawnPos.position;
                     mis.transform.rotation = spawnPos.rotation;
 
-                    mis.gameObject.SetActive(true);
+                    mis.SetActive(true);
 
                     return mis;
                 }
@@ -193,7 +193,7 @@ public class BombsAndMissileAndEffectPooling : MonoBehaviour
 
                     light.enabled = !isThirmal;
 
-                    mis.gameObject.SetActive(true);
+                    mis.SetActive(true);
 
                     return mis;
                 }

@@ -293,7 +293,6 @@ public class EnemyBomber : MonoBehaviour
 
     private void AltContUoD(float curentAlt, float wantidAlt, int UpODo)
     {
-        float pos = (curentAlt - wantidAlt) / enemyScript.speed;
         transform.position += (UpODo * transform.up * (enemyScript.speed / 2) * Time.deltaTime);
 
     }

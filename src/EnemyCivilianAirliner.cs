@@ -136,7 +136,7 @@ public class EnemyCivilianAirliner : MonoBehaviour
         {
             if(_goll.GetComponent<BuldingHealth>().BuldingHelthNumber() > dameg)
             {
-                GameObject hole = Instantiate(destructionHolePrefab, collision.contacts[0].point, Quaternion.FromToRotation(Vector3.up, collision.contacts[0].normal)) as GameObject;
+                GameObject hole = Instantiate(destructionHolePrefab, collision.contacts[0].point, Quaternion.FromToRotation(Vector3.up, collision.contacts[0].normal));
                 hole.transform.SetParent(_goll.transform);
             }
         }

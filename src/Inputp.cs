@@ -51,7 +51,7 @@ public class Inputp : MonoBehaviour
 
         mozzleMaxRotation = -mozzleMaxRotation;
 
-        joystick = joystick = GameObject.FindGameObjectWithTag("JoyStick").GetComponent<Joystick>();
+        joystick = GameObject.FindGameObjectWithTag("JoyStick").GetComponent<Joystick>();
         sensitivity =SaveManger.saveInstance.sensitivty;
         orignalSensivity = sensitivity;
         initialRotation = controller.eulerAngles;

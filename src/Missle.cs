@@ -274,7 +274,6 @@ public class Missle : MonoBehaviour
 
         // Calculate the predicted position of the target at the time of intercept
         Vector3 predictedPosition = target.position + targetVelocity * tarSpeed * timeToTarget;
-        float test =  Vector3.Distance(transform.position, predictedPosition);
        
 
         transform.position = Vector3.MoveTowards(transform.position, predictedPosition, missileSpeed * Time.deltaTime);

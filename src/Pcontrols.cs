@@ -250,7 +250,7 @@ public class Pcontrols : MonoBehaviour
     {
         if (selctedTarget != null)
         {
-            Vector3 screenPos = rayCamera.GetComponent<Camera>().WorldToScreenPoint(selctedTarget.position);
+            Vector3 screenPos = rayCamera.WorldToScreenPoint(selctedTarget.position);
             targtLockUI.transform.position = screenPos;
             targtLockUI.gameObject.SetActive(true);
             if (targtingTimer < 0)
@@ -281,7 +281,7 @@ public class Pcontrols : MonoBehaviour
 
                 nextLaunch = Time.time + fireRate;
 
-                Missle fireMissle = Instantiate(missile, launchSpotPes.position, launchSpotPes.rotation) as Missle;
+                Missle fireMissle = Instantiate(missile, launchSpotPes.position, launchSpotPes.rotation);
                 
                 if(selctedTarget.GetComponent<Enemy>().currentEnemyType == Enemy.EnemyType.Jet)
                 {

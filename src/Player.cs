@@ -217,7 +217,7 @@ public class Player : MonoBehaviour
 
                     Vector3 targetUiFolower = target.position + velosty * time + 0.5f * Vector3.up * g * 9.8f * time * time;
                     Vector2 targetUi = rayCamera.WorldToScreenPoint(targetUiFolower);
-                    playerui.TargetLead().GetComponent<Transform>().position = targetUi;
+                    playerui.TargetLead().transform.position = targetUi;
                     currentView = lookpersntage;
                     playerui.TargetLead().SetActive(true);
                 }

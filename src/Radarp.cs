@@ -42,7 +42,6 @@ public class Radarp : MonoBehaviour
         enemyLayr = 1 << LayerMask.NameToLayer("enemy");
         playerUiIndicator = Instantiate(playerUiIndicator);
         playerUiIndicator.transform.position = new Vector3(0f, 350f, 0f);
-        playerUiIndicator.GetComponent<RectTransform>();
         taScolecter = GameObject.Find("main_level").GetComponent<TaScolecter>();
 
         foreach (Transform target in taScolecter.targets)
@@ -92,10 +91,9 @@ public class Radarp : MonoBehaviour
             //update UIpoints possition acording to eneme posision
             else if (enemyInsidZoon[i].tag != "Enemy Stealth")
             {
-                Vector3 enemyWorldPosition = enemyInsidZoon[i].GetComponent<Transform>().position;
+                Vector3 enemyWorldPosition = enemyInsidZoon[i].transform.position;
                 enemyUiImage[i].transform.position = enemyWorldPosition;
-                enemyUiImage[i].GetComponent<RectTransform>();
-                enemyUiImage[i].transform.rotation = Quaternion.Euler(new Vector3(enemyUiPointOffset, 0f, enemyInsidZoon[i].GetComponent<Transform>().eulerAngles.y * -1f));
+                enemyUiImage[i].transform.rotation = Quaternion.Euler(new Vector3(enemyUiPointOffset, 0f, enemyInsidZoon[i].transform.eulerAngles.y * -1f));
                 enemyUiImage[i].SetActive(true);
             }
             else { enemyUiImage[i].SetActive(false); }

@@ -22,7 +22,7 @@ public class TaScolecter : MonoBehaviour
 
         foreach (var o in taskSpawon)
         {
-            spawonpoints.Add(o.GetComponent<Transform>());
+            spawonpoints.Add(o.transform);
         }
 
         GameObject[] targetspawon;
@@ -30,7 +30,7 @@ public class TaScolecter : MonoBehaviour
 
         foreach (var o in targetspawon)
         {
-            targets.Add(o.GetComponent<Transform>());
+            targets.Add(o.transform);
         }
     }
 
