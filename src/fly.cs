@@ -22,11 +22,11 @@ public class fly : MonoBehaviour
 
         if (alowalt)
         {
-            // The distance term equals |targetAltitude - y|, and 57.29578 converts radians to
-            // degrees. Below target gives 45°, above gives -45°, level gives 0°; a positive X pitch
-            // points the nose down, so the angle is negated to climb toward the target.
+            // The distance term equals |targetAltitude - y|, so below target gives 45°, above gives
+            // -45°, level gives 0°; a positive X pitch points the nose down, so the angle is negated
+            // to climb toward the target.
             float altitudeAngle = Mathf.Atan2(targetAltitude - transform.position.y,
-                Vector3.Distance(transform.position, new Vector3(transform.position.x, targetAltitude, transform.position.z))) * 57.29578f;
+                Vector3.Distance(transform.position, new Vector3(transform.position.x, targetAltitude, transform.position.z))) * Mathf.Rad2Deg;
             targetRotation = Quaternion.Euler(-altitudeAngle, transform.rotation.eulerAngles.y, transform.rotation.eulerAngles.z);
             // Eases a fraction of the remaining rotation each frame instead of snapping.
             transform.rotation = Quaternion.Lerp(transform.rotation, Altdiriction(targetRotation), rotationSpeed * Time.deltaTime);
