@@ -7,7 +7,7 @@ public class BuldingHealth : MonoBehaviour
     [SerializeField]
     private float health;
 
-    private TaScolecter s;
+    private TaScolecter taScolecter;
 
     public BuldingDeathAnim an;
 
@@ -18,7 +18,7 @@ public class BuldingHealth : MonoBehaviour
     void Start()
     {
         emission = GetComponent<Renderer>().material;
-        s = FindObjectOfType<TaScolecter>();
+        taScolecter = FindObjectOfType<TaScolecter>();
     }
 
     public void Bdameg(float damegAmunt)
@@ -29,14 +29,14 @@ public class BuldingHealth : MonoBehaviour
 
     private void OnCollisionEnter(Collision collision)
     {
-        if (health <= 0 && s.targets.Contains(transform))
+        if (health <= 0 && taScolecter.targets.Contains(transform))
         {
        
             // targetUI and targets are parallel lists. The UI entry is removed first, while
             // IndexOf still finds the transform, so the indexes match.
-            Destroy(s.targetUI[s.targets.IndexOf(transform)]);
-            s.targetUI.RemoveAt(s.targets.IndexOf(transform));
-            s.targets.Remove(transform);
+            Destroy(taScolecter.targetUI[taScolecter.targets.IndexOf(transform)]);
+            taScolecter.targetUI.RemoveAt(taScolecter.targets.IndexOf(transform));
+            taScolecter.targets.Remove(transform);
 
             // Buildings with emission blink before falling; the others fall at once.
             if (emission.IsKeywordEnabled("_EMISSION"))

@@ -36,9 +36,9 @@ public class Enemy : MonoBehaviour
     private int medumReward;
     private int hardReward;
 
-    private float random1;
-    private float random2;
-    private float random3;
+    private float deathSpinX;
+    private float deathSpinY;
+    private float deathSpinZ;
 
     public ParticleSystem blackSmoke;
     public ParticleSystem fireEffect;
@@ -86,9 +86,9 @@ public class Enemy : MonoBehaviour
         {
             killReward = hardReward;
         }
-        random1 = Random.Range(180, 360);
-        random2 = Random.Range(0, 90);
-        random3 = Random.Range(180, 360);
+        deathSpinX = Random.Range(180, 360);
+        deathSpinY = Random.Range(0, 90);
+        deathSpinZ = Random.Range(180, 360);
         spawnAltitude = Random.Range(minAltitude, maxAltitude);
         if (currentEnemyType != EnemyType.Civilian && currentEnemyType != EnemyType.Cruise)
         {
@@ -101,11 +101,11 @@ public class Enemy : MonoBehaviour
     public Transform ElternetivTargets()
     {
         Transform bestTarget = null;
-        GameObject[] gos;
-        gos = GameObject.FindGameObjectsWithTag("target");
+        GameObject[] targets;
+        targets = GameObject.FindGameObjectsWithTag("target");
         float distance = Mathf.Infinity;
 
-        foreach(GameObject go in gos)
+        foreach(GameObject go in targets)
         {
             float currentDistance = Vector3.Distance(go.transform.position, transform.position);
             if(currentDistance < distance)
@@ -261,7 +261,7 @@ public class Enemy : MonoBehaviour
     {
         gameObject.tag = enemyDeathTag;
         fireEffect.Play(true);
-        transform.DORotate(new Vector3(random1, random2, random3), animationAndFallTime, RotateMode.FastBeyond360);
+        transform.DORotate(new Vector3(deathSpinX, deathSpinY, deathSpinZ), animationAndFallTime, RotateMode.FastBeyond360);
         StartCoroutine(DeactivAfterTime(gameObject, animationAndFallTime));
     }
 

@@ -129,15 +129,15 @@ public class EnemyCivilianAirliner : MonoBehaviour
 
     public void TargetCollision(Collision collision)
     {
-        GameObject _goll = collision.gameObject;
+        GameObject building = collision.gameObject;
 
 
-        if(_goll.layer == 16)
+        if(building.layer == 16)
         {
-            if(_goll.GetComponent<BuldingHealth>().BuldingHelthNumber() > dameg)
+            if(building.GetComponent<BuldingHealth>().BuldingHelthNumber() > dameg)
             {
                 GameObject hole = Instantiate(destructionHolePrefab, collision.contacts[0].point, Quaternion.FromToRotation(Vector3.up, collision.contacts[0].normal));
-                hole.transform.SetParent(_goll.transform);
+                hole.transform.SetParent(building.transform);
             }
         }
 

@@ -140,9 +140,9 @@ public class LevelAudio : MonoBehaviour
         var direction = transform.position - enemyPos;
         Vector3 directionNrm = direction.normalized;
 
-      var direction2 =  GetCardinalDirection(directionNrm);
+      var cardinalDirection =  GetCardinalDirection(directionNrm);
 
-        switch (direction2)
+        switch (cardinalDirection)
         {
             case "north":
                 enemyJetsNorth.Add(enemey);
@@ -214,9 +214,9 @@ public class LevelAudio : MonoBehaviour
 
         if(directionList.Count>1)
         {
-            var enemeyP = directionList[0];
+            var firstEnemy = directionList[0];
 
-            enemySound.transform.SetParent(enemeyP.transform);
+            enemySound.transform.SetParent(firstEnemy.transform);
             enemySound.transform.localPosition = Vector3.zero;
             enemySoudeClip.clip = clip;
             enemySoudeClip.Play();

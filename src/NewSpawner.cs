@@ -399,13 +399,13 @@ public class NewSpawner : MonoBehaviour
                 
             }
         nearestDistance = 0f;
-        foreach (Transform s in s.spawonpoints)
+        foreach (Transform spawnPoint in s.spawonpoints)
         {
-            Vector3 dif = s.position - mySpone.position;
+            Vector3 dif = spawnPoint.position - mySpone.position;
             float distance = dif.sqrMagnitude;
             if (distance > nearestDistance)
             {
-                nearestAlterTarget = s;
+                nearestAlterTarget = spawnPoint;
                 nearestDistance = distance;
 
             }

@@ -26,29 +26,29 @@ public class PlayerAudio : MonoBehaviour
 
     void Awake()
     {
-        GameObject audioPrefab1 = Instantiate(audioPrefab, transform);
-        audioPrefab1.name = "Gun Sound";
-        gunSound = audioPrefab1.GetComponent<AudioSource>();
+        GameObject gunSoundObject = Instantiate(audioPrefab, transform);
+        gunSoundObject.name = "Gun Sound";
+        gunSound = gunSoundObject.GetComponent<AudioSource>();
         gunSound.clip = gunSoundClip;
 
-        GameObject audioPrefab2 = Instantiate(audioPrefab, transform);
-        audioPrefab2.name = "Gun Eco";
-        gunEco = audioPrefab2.GetComponent<AudioSource>();
+        GameObject gunEcoObject = Instantiate(audioPrefab, transform);
+        gunEcoObject.name = "Gun Eco";
+        gunEco = gunEcoObject.GetComponent<AudioSource>();
         gunEco.clip = gunEcoClip;
 
-        GameObject audioPrefab3 = Instantiate(audioPrefab, transform);
-        audioPrefab3.name = "Rocket Sound";
-        rocketSound = audioPrefab3.GetComponent<AudioSource>();
+        GameObject rocketSoundObject = Instantiate(audioPrefab, transform);
+        rocketSoundObject.name = "Rocket Sound";
+        rocketSound = rocketSoundObject.GetComponent<AudioSource>();
         rocketSound.clip = rocketSoundClip;
 
-        GameObject audioPrefab4 = Instantiate(audioPrefab, transform);
-        audioPrefab4.name = "Rocket Thoomp Sound";
-        rocketThoompSound = audioPrefab4.GetComponent<AudioSource>();
+        GameObject rocketThoompSoundObject = Instantiate(audioPrefab, transform);
+        rocketThoompSoundObject.name = "Rocket Thoomp Sound";
+        rocketThoompSound = rocketThoompSoundObject.GetComponent<AudioSource>();
         rocketThoompSound.clip = rocketThoompSoundClip;
 
-        GameObject audioPrefab5 = Instantiate(audioPrefab, transform);
-        audioPrefab5.name = "Missle Beeb Source";
-        missleBeebSource = audioPrefab5.GetComponent<AudioSource>();
+        GameObject missleBeebObject = Instantiate(audioPrefab, transform);
+        missleBeebObject.name = "Missle Beeb Source";
+        missleBeebSource = missleBeebObject.GetComponent<AudioSource>();
         missleBeebSource.clip = missleBeebSourceClip;
 
         reverbZone = Instantiate(reverbZonePrefab, transform);

@@ -61,7 +61,7 @@ public class RecordContr : MonoBehaviour
         if (folow)
         {
             var dir = target.position - turretTransform.position;
-            var dir1 = target.position - gunTransform.position;
+            var gunDirection = target.position - gunTransform.position;
             // Heading to the target in degrees around world Y, measured from +Z: a target along +X
             // gives 90. At -90 on X the Y and Z angles both turn about world up, so Z alone carries it.
             float targetAngley = Mathf.Atan2(dir.x, dir.z) * Mathf.Rad2Deg;
@@ -73,7 +73,7 @@ public class RecordContr : MonoBehaviour
             turretRotationSpeed * Time.deltaTime);
             // The gun aims from its own pivot along the full 3D direction, so it also picks up
             // pitch.
-            Quaternion targetRotation = Quaternion.LookRotation(dir1);
+            Quaternion targetRotation = Quaternion.LookRotation(gunDirection);
             gunTransform.rotation = Quaternion.Slerp(gunTransform.rotation, targetRotation,
             turretRotationSpeed * Time.deltaTime);
         }
@@ -81,13 +81,13 @@ public class RecordContr : MonoBehaviour
         if (missleFolow)
         {
             var dir = target.position - missleBace.position;
-            var dir1 = target.position - misslePod.position;
+            var podDirection = target.position - misslePod.position;
             float targetAngley = Mathf.Atan2(dir.x, dir.z) * Mathf.Rad2Deg;
             Quaternion targetRotationY = Quaternion.Euler(-90, 0, targetAngley);
             missleBace.rotation = Quaternion.Slerp(missleBace.rotation, targetRotationY,
             turretRotationSpeed * Time.deltaTime);
-            Quaternion targetRotation1 = Quaternion.LookRotation(dir1);
-            misslePod.rotation = Quaternion.Slerp(misslePod.rotation, targetRotation1,
+            Quaternion podRotation = Quaternion.LookRotation(podDirection);
+            misslePod.rotation = Quaternion.Slerp(misslePod.rotation, podRotation,
             turretRotationSpeed * Time.deltaTime);
         }
         // Holding Space calls this every frame; FireOneBarrel limits the rate.

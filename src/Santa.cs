@@ -6,12 +6,12 @@ public class Santa : MonoBehaviour
     /// </summary>
     private bool stopp = true;
     /// <summary>
-    /// n, l and m each start at 1 and drop to 0, so the ground effect, the fall and the half-health
-    /// break-up each run once.
+    /// Each starts at 1 and drops to 0, so the ground effect, the fall and the half-health break-up
+    /// each run once.
     /// </summary>
-    private float n = 1f;
-    float l = 1f;
-    float m = 1f;
+    private float groundEffectsLeft = 1f;
+    float fallsLeft = 1f;
+    float breakUpsLeft = 1f;
 
     public Transform targeto;
     public float speed;
@@ -50,7 +50,7 @@ public class Santa : MonoBehaviour
 
         // Runs for one frame: a push toward -X, animated reindeer swapped for physics ones, then
         // gravity.
-        if (stop && l == 1)
+        if (stop && fallsLeft == 1)
         {
             rb.AddForce(-1f, 0, 0, ForceMode.Impulse);
 
@@ -70,7 +70,7 @@ public class Santa : MonoBehaviour
                 }
             }
             rb.useGravity = true;
-            l--;
+            fallsLeft--;
             Debug.Log("11111");
             speed = 0;
         }
@@ -79,7 +79,7 @@ public class Santa : MonoBehaviour
     {
         // Runs once health is down to half the start value: with strtHealth 20 at health 10, with 21
         // at health 10.
-        if (m == 1 && health <= strtHealth / 2)
+        if (breakUpsLeft == 1 && health <= strtHealth / 2)
         {
             // Releases the first four reindeer, so both arrays need at least four entries.
             for (int i = 0; i <= 3; i++)
@@ -90,7 +90,7 @@ public class Santa : MonoBehaviour
                 Random.Range(-1f, 1f),
                 Random.Range(-1f, 1f), ForceMode.Impulse);
             }
-            m--;
+            breakUpsLeft--;
             speed /= 2;
         }
 
@@ -112,10 +112,10 @@ public class Santa : MonoBehaviour
 
     private void OnCollisionEnter(Collision collision)
     {
-        if (collision.gameObject.layer == 3 && n == 1)
+        if (collision.gameObject.layer == 3 && groundEffectsLeft == 1)
         {
             Instantiate(grodHitPartcl, transform.position, grodHitPartcl.transform.rotation);
-            n--;
+            groundEffectsLeft--;
         }
         // Contact with layer 8 downs the sleigh at once, whatever its health.
         if (collision.gameObject.layer == 8)

@@ -21,8 +21,8 @@ public class SeparateMissileBace : MonoBehaviour
         {
             Quaternion desiredRotation = Quaternion.Euler(0, controler.eulerAngles.y, 0);
             bace.rotation = Quaternion.RotateTowards(bace.rotation,desiredRotation, Time.deltaTime * rotationSpeed);
-            Quaternion desiredRotation1 = Quaternion.Euler(controler.eulerAngles.x, missileBace.eulerAngles.y, missileBace.eulerAngles.z);
-            missileBace.rotation = Quaternion.RotateTowards(missileBace.rotation, desiredRotation1, Time.deltaTime * (rotationSpeed / 2));
+            Quaternion missileBaceRotation = Quaternion.Euler(controler.eulerAngles.x, missileBace.eulerAngles.y, missileBace.eulerAngles.z);
+            missileBace.rotation = Quaternion.RotateTowards(missileBace.rotation, missileBaceRotation, Time.deltaTime * (rotationSpeed / 2));
         }
 
 

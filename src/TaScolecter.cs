@@ -17,18 +17,18 @@ public class TaScolecter : MonoBehaviour
         Debug.Log("start");
         
         
-        GameObject[] taskSpawon;
-        taskSpawon = GameObject.FindGameObjectsWithTag("spawon");
+        GameObject[] spawonObjects;
+        spawonObjects = GameObject.FindGameObjectsWithTag("spawon");
 
-        foreach (var o in taskSpawon)
+        foreach (var o in spawonObjects)
         {
             spawonpoints.Add(o.transform);
         }
 
-        GameObject[] targetspawon;
-        targetspawon = GameObject.FindGameObjectsWithTag("target");
+        GameObject[] targetObjects;
+        targetObjects = GameObject.FindGameObjectsWithTag("target");
 
-        foreach (var o in targetspawon)
+        foreach (var o in targetObjects)
         {
             targets.Add(o.transform);
         }

@@ -40,15 +40,15 @@ public class fly : MonoBehaviour
         transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime);
     }
 
-    Quaternion Altdiriction(Quaternion valio)
+    Quaternion Altdiriction(Quaternion climbRotation)
     {
         if (targetAltitude > transform.position.y)
         {
-            return valio;
+            return climbRotation;
         }
         else
         {
-            return Quaternion.Euler(valio.eulerAngles.x, transform.rotation.eulerAngles.y,
+            return Quaternion.Euler(climbRotation.eulerAngles.x, transform.rotation.eulerAngles.y,
                 transform.rotation.eulerAngles.z);
         }
     }
