@@ -14,7 +14,7 @@ public class Bomb : MonoBehaviour
     private BombGuidance guidance;
     private float samblTime;
     private float distance;
-    private float finalSpeed;
+    private float flightTime;
 
     private void Awake()
     {
@@ -26,12 +26,12 @@ public class Bomb : MonoBehaviour
         // The curve's time runs from 0 to 1 over the straight distance at speed, as in TrejecpBomb.
         samblTime = 0;
         distance = Vector3.Distance(transform.position, target);
-        finalSpeed = distance / speed;
+        flightTime = distance / speed;
     }
 
     private void Update()
     {
-        samblTime += Time.deltaTime / finalSpeed;
+        samblTime += Time.deltaTime / flightTime;
         transform.position = guidance.evalu(samblTime);
         transform.forward = guidance.evalu(samblTime + 0.001f) - transform.position;
     }

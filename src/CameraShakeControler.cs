@@ -41,15 +41,15 @@ public class CameraShakeControler : MonoBehaviour
         CinemachineBasicMultiChannelPerlin channelPerlin = playerui.cinemachine1Person
             .GetCinemachineComponent<CinemachineBasicMultiChannelPerlin>();
 
-        CinemachineBasicMultiChannelPerlin cinemachine3Person = playerui.cinemachine3Person
+        CinemachineBasicMultiChannelPerlin channelPerlin3 = playerui.cinemachine3Person
             .GetCinemachineComponent<CinemachineBasicMultiChannelPerlin>();
         channelPerlin.m_AmplitudeGain = 0.5f;
-        cinemachine3Person.m_AmplitudeGain = 1f;
+        channelPerlin3.m_AmplitudeGain = 1f;
         yield return new WaitForSeconds(time);
         // Gains go back to 0, not to their earlier values, so when two shakes overlap the first to
         // end stops both.
         channelPerlin.m_AmplitudeGain = 0;
-        cinemachine3Person.m_AmplitudeGain = 0;
+        channelPerlin3.m_AmplitudeGain = 0;
 
     }
     public void CameraShake(float shakeIntsty, float timee)

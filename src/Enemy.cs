@@ -15,7 +15,7 @@ public class Enemy : MonoBehaviour
 
     [Header("HEALTH")]
     public float health;
-    private float ohealth;
+    private float currentHealth;
     public float healthPercentag;
     public int killReward;
     public int maxAltitude = 370;
@@ -64,7 +64,7 @@ public class Enemy : MonoBehaviour
         hardReward = orignalKillReward * 3;
         isDeath = false;
         healthPercentag = (health / health) * 100;
-        ohealth = health;
+        currentHealth = health;
         pooling = GameObject.Find("Object Pooler").GetComponent<BombsAndMissileAndEffectPooling>();
         orignalTag = gameObject.tag;
     }
@@ -124,8 +124,8 @@ public class Enemy : MonoBehaviour
 
     public void Demage(float damagAmout)
     {
-        ohealth = ohealth - damagAmout;
-        healthPercentag = (ohealth / health) * 100;
+        currentHealth = currentHealth - damagAmout;
+        healthPercentag = (currentHealth / health) * 100;
     }
 
     private void OnParticleCollision(GameObject other)
@@ -315,7 +315,7 @@ public class Enemy : MonoBehaviour
 
     private void OnDisable()
     {
-        ohealth = health;
+        currentHealth = health;
         target = null;
         transform.DOKill(false);
         gameObject.tag = orignalTag;

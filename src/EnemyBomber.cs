@@ -66,7 +66,7 @@ public class EnemyBomber : MonoBehaviour
 
     private float samblTime;
     private float distance;
-    private float finalSpeed;
+    private float fallTime;
     private bool posOneTime;
     private Vector3 target2;
     private Vector3 starPos;
@@ -129,9 +129,9 @@ public class EnemyBomber : MonoBehaviour
                 distance = Vector3.Distance(transform.position, target2);
                 posOneTime = true;
             }
-            finalSpeed = distance / enemyScript.speed;
+            fallTime = distance / enemyScript.speed;
 
-            samblTime += Time.deltaTime / finalSpeed;
+            samblTime += Time.deltaTime / fallTime;
 
 
             transform.position = enemyScript.SimulatGravityFall(samblTime, target2, starPos);
@@ -240,13 +240,13 @@ public class EnemyBomber : MonoBehaviour
         {
             if (wantedAlt < altitod)
             {
-                Yawn(-1);
+                Pitch(-1);
                 Debug.Log("drop");
             }
 
             else if (wantedAlt > altitod)
             {
-                Yawn(1);
+                Pitch(1);
                 Debug.Log("up");
             }
         }
@@ -270,19 +270,19 @@ public class EnemyBomber : MonoBehaviour
         }
     }
 
-    private void Yawn(float uod)
+    private void Pitch(float upOrDown)
     {
 
-        Quaternion yawAngel = Quaternion.Euler(new Vector3(yanAng * -uod, transform.rotation.eulerAngles.y, transform.rotation.eulerAngles.z));
+        Quaternion pitchAngle = Quaternion.Euler(new Vector3(yanAng * -upOrDown, transform.rotation.eulerAngles.y, transform.rotation.eulerAngles.z));
 
-        transform.rotation = Quaternion.Slerp(transform.rotation, yawAngel, Time.deltaTime);
+        transform.rotation = Quaternion.Slerp(transform.rotation, pitchAngle, Time.deltaTime);
     }
 
-    private void RotJet(float rf)
+    private void RotJet(float direction)
     {
 
-        float yaw = yawSmothnes * Time.deltaTime * rf;
-        float tilt = tiltSmothnes * Time.deltaTime * -rf;
+        float yaw = yawSmothnes * Time.deltaTime * direction;
+        float tilt = tiltSmothnes * Time.deltaTime * -direction;
 
         m_tilt += tilt;
 
@@ -291,9 +291,9 @@ public class EnemyBomber : MonoBehaviour
         transform.rotation = Quaternion.Euler(transform.eulerAngles.x, transform.eulerAngles.y + yaw, roll);
     }
 
-    private void AltContUoD(float curentAlt, float wantidAlt, int UpODo)
+    private void AltContUoD(float curentAlt, float wantidAlt, int upOrDown)
     {
-        transform.position += (UpODo * transform.up * (enemyScript.speed / 2) * Time.deltaTime);
+        transform.position += (upOrDown * transform.up * (enemyScript.speed / 2) * Time.deltaTime);
 
     }
 

@@ -28,7 +28,7 @@ public class EnemyCivilianAirliner : MonoBehaviour
 
     private float samblTime;
     private float distance;
-    private float finalSpeed;
+    private float fallTime;
     private bool posOneTime;
     private Vector3 target2;
     private Vector3 starPos;
@@ -68,9 +68,9 @@ public class EnemyCivilianAirliner : MonoBehaviour
                 distance = Vector3.Distance(transform.position, target2);
                 posOneTime = true;
             }
-            finalSpeed = distance / enemyScript.speed;
+            fallTime = distance / enemyScript.speed;
             
-            samblTime += Time.deltaTime / finalSpeed;
+            samblTime += Time.deltaTime / fallTime;
             
             
             transform.position = enemyScript.SimulatGravityFall(samblTime, target2, starPos);

@@ -74,7 +74,7 @@ public class EnemyJet : MonoBehaviour
     private Transform target;
 
     private float distance = 0f;
-    private float finalSpeed;
+    private float fallTime;
     private bool posOneTime = false;
     private Vector3 target2;
     private int flares;
@@ -163,10 +163,10 @@ public class EnemyJet : MonoBehaviour
             }
 
 
-            finalSpeed = distance / enemyScript.speed;
+            fallTime = distance / enemyScript.speed;
 
             
-            samblTime = samblTime +( Time.deltaTime / finalSpeed) ;
+            samblTime = samblTime +( Time.deltaTime / fallTime) ;
 
             transform.position = enemyScript.SimulatGravityFall(samblTime, target2, starPos);
 
@@ -358,14 +358,14 @@ public class EnemyJet : MonoBehaviour
             if (wantedAlt < altitod)
             {
                 //drop
-                Yawn(-1);
+                Pitch(-1);
                 Debug.Log("drop");
             }
 
 
             else if (wantedAlt > altitod)
             { // up
-                Yawn(1);
+                Pitch(1);
                 Debug.Log("up");
             }
         }
@@ -391,19 +391,19 @@ public class EnemyJet : MonoBehaviour
 
         }
     }
-    private void Yawn(float uod)
+    private void Pitch(float upOrDown)
     {
   
    
-        Quaternion targetRotation = Quaternion.Euler(new Vector3(yanAng * -uod, transform.rotation.eulerAngles.y, transform.rotation.eulerAngles.z));
+        Quaternion targetRotation = Quaternion.Euler(new Vector3(yanAng * -upOrDown, transform.rotation.eulerAngles.y, transform.rotation.eulerAngles.z));
 
         transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime);
     }
 
-    private void RotJet(float rf)
+    private void RotJet(float direction)
     {
-        float yaw = yawSmothnes * Time.deltaTime * rf;
-        float tilt = tiltSmothnes * Time.deltaTime * -rf;
+        float yaw = yawSmothnes * Time.deltaTime * direction;
+        float tilt = tiltSmothnes * Time.deltaTime * -direction;
 
         m_tilt += tilt;
 
@@ -413,9 +413,9 @@ public class EnemyJet : MonoBehaviour
         transform.rotation = Quaternion.Euler(transform.eulerAngles.x, transform.eulerAngles.y + yaw, finalTilt);
     }
 
-    private void AltContUoD(float curentAlt, float wantidAlt, int UpODo)
+    private void AltContUoD(float curentAlt, float wantidAlt, int upOrDown)
     {
-        transform.position += UpODo * transform.up * (enemyScript.speed / 2) * Time.deltaTime;
+        transform.position += upOrDown * transform.up * (enemyScript.speed / 2) * Time.deltaTime;
     }
 
     private void OregnalRotation()

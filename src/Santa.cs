@@ -2,9 +2,9 @@ using UnityEngine;
 public class Santa : MonoBehaviour
 {
     /// <summary>
-    /// stopp true means flying toward targeto; it turns false once the sleigh is downed.
+    /// True while flying toward targeto; it turns false once the sleigh is downed.
     /// </summary>
-    private bool stopp = true;
+    private bool isFlying = true;
     /// <summary>
     /// Each starts at 1 and drops to 0, so the ground effect, the fall and the half-health break-up
     /// each run once.
@@ -28,7 +28,7 @@ public class Santa : MonoBehaviour
     /// <summary>
     /// Set when health runs out or on contact with layer 8; it starts the fall.
     /// </summary>
-    private bool stop;
+    private bool isDowned;
     private float strtHealth;
     void Start()
     {
@@ -39,7 +39,7 @@ public class Santa : MonoBehaviour
    
     void Update()
     {
-        if (stopp)
+        if (isFlying)
         {
             transform.LookAt(targeto.position);
             // Velocity is overwritten every frame, so outside forces have no lasting effect while
@@ -50,7 +50,7 @@ public class Santa : MonoBehaviour
 
         // Runs for one frame: a push toward -X, animated reindeer swapped for physics ones, then
         // gravity.
-        if (stop && fallsLeft == 1)
+        if (isDowned && fallsLeft == 1)
         {
             rb.AddForce(-1f, 0, 0, ForceMode.Impulse);
 
@@ -94,11 +94,11 @@ public class Santa : MonoBehaviour
             speed /= 2;
         }
 
-        // !stop keeps later hits from setting the flags again.
-        if (health <= 0 && !stop)
+        // !isDowned keeps later hits from setting the flags again.
+        if (health <= 0 && !isDowned)
         {
-            stop = true;
-            stopp = false;
+            isDowned = true;
+            isFlying = false;
         }        
     }
 
@@ -120,8 +120,8 @@ public class Santa : MonoBehaviour
         // Contact with layer 8 downs the sleigh at once, whatever its health.
         if (collision.gameObject.layer == 8)
         {
-            stop = true;
-            stopp = false;
+            isDowned = true;
+            isFlying = false;
         }
     }
 }

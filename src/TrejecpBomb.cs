@@ -8,7 +8,7 @@ public class TrejecpBomb : MonoBehaviour
     public float samblTime;
 
     float distance;
-    float finalSpeed;
+    float flightTime;
 
 
 
@@ -16,9 +16,9 @@ public class TrejecpBomb : MonoBehaviour
     {
         samblTime = 0;
         distance = Vector3.Distance(transform.position, target.position);
-        // finalSpeed holds a duration: distance 200 at speed 50 gives 4 s to cover t from 0 to 1.
+        // flightTime: distance 200 at speed 50 gives 4 s to cover t from 0 to 1.
         // It uses straight-line distance, not the curve length.
-        finalSpeed = distance / speed;
+        flightTime = distance / speed;
 
     }
 
@@ -26,7 +26,7 @@ public class TrejecpBomb : MonoBehaviour
     {
         if (samblTime < 1)
         {
-           samblTime += Time.deltaTime / finalSpeed;
+           samblTime += Time.deltaTime / flightTime;
             Vector3 lastPos = transform.position;
             transform.position = curv.evalu(samblTime);
             // Faces along the step just moved, so the last step before t reaches 1 sets its heading.
