@@ -14,7 +14,7 @@ public static class RangeScene
         Prefabs.LevelAudioObject();
         Missle missile = Prefabs.Missile().GetComponent<Missle>();
 
-        // R1: the touch turret. Its UI: crosshair (gun), targeting circle and lock mark (missile),
+        // The touch turret. Its UI: crosshair (gun), targeting circle and lock mark (missile),
         // and the weapon button. Enemy.OnEnable lifts the target to 300..370, so the turret's
         // camera looks at the middle of that band, 600 ahead: the target is then straight ahead.
         Transform canvas = B.Ui("Range Canvas", null).transform;
@@ -41,7 +41,7 @@ public static class RangeScene
         Prefabs.Pooler();
         Target("Radar Target", new Vector3(0, 335, 600), Game.EnemyLayer);
 
-        // R4: Santa's sleigh with four animated reindeer and four physics ones (off until released).
+        // Santa's sleigh with four animated reindeer and four physics ones (off until released).
         GameObject santa = B.Obj("Santa", null, new Vector3(300, 40, 80));
         santa.AddComponent<Rigidbody>().useGravity = false;
         B.Box(santa, new Vector3(3, 2, 6));
@@ -60,7 +60,7 @@ public static class RangeScene
         B.Add<Santa>(santa, "targeto", B.Obj("Santa Target", null, new Vector3(300, 40, 3000)).transform, "speed", 5f,
             "health", 20f, "grodHitPartcl", Effect("Sleigh Dust"), "deersWithAnimation", deers, "deersWithPhysics", falling);
 
-        // R2: the keyboard and mouse turret: its gun follows Santa, its missile pod launches at its own target.
+        // The keyboard and mouse turret: its gun follows Santa, its missile pod launches at its own target.
         GameObject keyTurret = B.Obj("Keyboard Turret", null, new Vector3(300, 2, 0));
         GameObject gun = B.Obj("Keyboard Gun", keyTurret.transform);
         GameObject pod = B.Obj("Keyboard Missile Base", null, new Vector3(320, 2, 0));
@@ -74,17 +74,17 @@ public static class RangeScene
             "mozzlFlash", new[] { B.Particles(B.Obj("Keyboard Muzzle Flash", gun.transform, new Vector3(0, 0, 2)), 0f, 0.1f, playOnAwake: false) },
             "gunFireRateRPS", 10f, "bulet", B.Particles(B.Obj("Keyboard Bullets", gun.transform, new Vector3(0, 0, 2)), 400f, 2f, playOnAwake: false));
 
-        // R5: a plane at the altitude it keeps.
+        // A plane at the altitude it keeps.
         GameObject plane = B.Obj("Plane", null, new Vector3(-300, 100, 0));
         B.Add<fly>(plane, "alowalt", true, "targetAltitude", 100f, "speed", 30f);
 
-        // R3: a zoom camera that looks at the plane, and an orbit camera around the touch turret.
+        // A zoom camera that looks at the plane, and an orbit camera around the touch turret.
         Camera zoom = B.Obj("Zoom Camera", null, new Vector3(-250, 90, -50)).AddComponent<Camera>();
         B.Add<RocketLouanch>(zoom.gameObject, "target", plane.transform, "camira", zoom);
         Camera orbit = B.Obj("Orbit Camera", null, new Vector3(0, 2, -7)).AddComponent<Camera>();
         B.Add<Rotat>(orbit.gameObject, "cam", orbit, "target", turret.transform);
 
-        // R6: a simple missile that homes on a box on the ground.
+        // A simple missile that homes on a box on the ground.
         GameObject box = B.Obj("Msl Target", null, new Vector3(-600, 1.5f, 300));
         B.Box(box, new Vector3(6, 3, 6));
         GameObject msl = B.Obj("Simple Missile", null, new Vector3(-600, 30, 100));
@@ -93,7 +93,7 @@ public static class RangeScene
         B.Add<Msl>(msl, "target", box.transform, "speed", 60f, "dropZoon", 60f, "explosion", Effect("Msl Explosion"),
             "explosionSound", B.Clip("msl explosion"));
 
-        // R7: a bomb on a curve from its start down to a ground point.
+        // A bomb on a curve from its start down to a ground point.
         Transform bombTarget = B.Obj("Bomb Target", null, new Vector3(-900, 0, 200)).transform;
         Trejecp curve = B.Add<Trejecp>(B.Obj("Bomb Curve", null, new Vector3(-900, 80, 0)), "goudnsTar", bombTarget);
         B.Add<TrejecpBomb>(B.Obj("Curve Bomb", null, new Vector3(-900, 80, 0)), "curv", curve, "target", bombTarget, "speed", 40f);
