@@ -80,20 +80,20 @@ public class EnemyCivilianAirliner : MonoBehaviour
 
         if (target != null)
         {
-            var lagPos = targetPos - transform.position;
+            var targetDirection = targetPos - transform.position;
             
-            targetDestans = new Vector3(lagPos.x, 0, lagPos.z).magnitude;
+            targetDestans = new Vector3(targetDirection.x, 0, targetDirection.z).magnitude;
             
             if(targetDestans < dropZoon)
             {
                 isLochTwardsTarget = true;
-                var targetRotation = Quaternion.LookRotation(lagPos);
+                var targetRotation = Quaternion.LookRotation(targetDirection);
                 transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, rotSpeed * Time.deltaTime);
             }
             else
             {
-                var targetRotation = new Vector3(lagPos.x,0,lagPos.z);
-                transform.LookAt(transform.position + targetRotation);
+                var levelDirection = new Vector3(targetDirection.x,0,targetDirection.z);
+                transform.LookAt(transform.position + levelDirection);
             }
 
             transform.position += transform.forward * speed * Time.deltaTime;

@@ -18,7 +18,7 @@ public class LevelAudio : MonoBehaviour
     [SerializeField]
     private GameObject cruseFlyby;
 
-    AudioSource enemySoudeClip;
+    AudioSource enemySoundSource;
     AudioSource explosinSound;
     AudioSource buldingFallSound;
     AudioSource cruseFlybyAudioSource;
@@ -35,7 +35,7 @@ public class LevelAudio : MonoBehaviour
     {
         buldingFallSound = buldingSoundEffictPlace.GetComponent<AudioSource>();
         explosinSound = explosionEffectPlace.GetComponent<AudioSource>();
-        enemySoudeClip = enemySound.GetComponent<AudioSource>();
+        enemySoundSource = enemySound.GetComponent<AudioSource>();
         cruseFlybyAudioSource=cruseFlyby.GetComponent<AudioSource>();
 
         if (Instance == null)
@@ -207,8 +207,8 @@ public class LevelAudio : MonoBehaviour
         {
             enemySound.transform.SetParent(enemy.transform);
             enemySound.transform.localPosition = Vector3.zero;
-            enemySoudeClip.clip = clip;
-            enemySoudeClip.Play();
+            enemySoundSource.clip = clip;
+            enemySoundSource.Play();
             isSoundAvalibl = false;
         }
 
@@ -218,8 +218,8 @@ public class LevelAudio : MonoBehaviour
 
             enemySound.transform.SetParent(firstEnemy.transform);
             enemySound.transform.localPosition = Vector3.zero;
-            enemySoudeClip.clip = clip;
-            enemySoudeClip.Play();
+            enemySoundSource.clip = clip;
+            enemySoundSource.Play();
             isSoundAvalibl = false;
         }
     }
@@ -228,7 +228,7 @@ public class LevelAudio : MonoBehaviour
     {
         directionList.Remove(enemy);
         isSoundAvalibl = true;
-        enemySoudeClip.Stop();
+        enemySoundSource.Stop();
         enemySound.transform.SetParent(transform);
         enemySound.transform.localPosition = Vector3.zero;
     }

@@ -196,7 +196,7 @@ public class NewSpawner : MonoBehaviour
 
     
     bool backup;
-    int curinENump;
+    int backupEnemiesLeft;
 
    
     IEnumerator WaveSpawner(Wave _wave)
@@ -204,7 +204,7 @@ public class NewSpawner : MonoBehaviour
 
         
 
-        WaitForSeconds iwait = new WaitForSeconds(_wave.timeBetwenEnemes);
+        WaitForSeconds waitBetweenEnemies = new WaitForSeconds(_wave.timeBetwenEnemes);
 
         state = SpawnState.SPAWNING;
         int firstWave;
@@ -254,11 +254,11 @@ public class NewSpawner : MonoBehaviour
 
                     _wave.enemyCount -= 1;
 
-                    yield return iwait;
+                    yield return waitBetweenEnemies;
                     if (i == _wave.maxActevEnemes - 1 && _wave.enemyCount >= 1)
                     {
                         backup = true;
-                        curinENump = _wave.enemyCount;
+                        backupEnemiesLeft = _wave.enemyCount;
 
                     }
                     if (i == _wave.maxActevEnemes - 1)
@@ -275,7 +275,7 @@ public class NewSpawner : MonoBehaviour
         }
         if (backup)
         {
-            while (enemesActev.Count < _wave.maxActevEnemes && curinENump !=0)
+            while (enemesActev.Count < _wave.maxActevEnemes && backupEnemiesLeft !=0)
             {
                 int randomStartPos = UnityEngine.Random.Range(0, s.spawonpoints.Count);
                 var spawnPos = s.spawonpoints[randomStartPos];
@@ -285,23 +285,23 @@ public class NewSpawner : MonoBehaviour
 
                 enemesActev.Add(enemy);
                 noSpawn.Add(spawnPos);
-                curinENump--;
-                Debug.Log(curinENump);
+                backupEnemiesLeft--;
+                Debug.Log(backupEnemiesLeft);
 
-                yield return iwait;
+                yield return waitBetweenEnemies;
 
                 yield return null;
             }
 
         }
 
-        if (curinENump!=0)
+        if (backupEnemiesLeft!=0)
         {
             state = SpawnState.COUNTING;
         }
-        else if (curinENump <= 0)
+        else if (backupEnemiesLeft <= 0)
         {
-            curinENump = 0;
+            backupEnemiesLeft = 0;
             backup = false;
             state = SpawnState.WATIING;
 
