@@ -248,7 +248,6 @@ public class NewSpawner : MonoBehaviour
                     TargetSelecter(enemy, spawnPos);
 
 
-                    enemy.currentDiffculty = _wave.difficulty;
                     enemesActev.Add(enemy);
                     noSpawn.Add(spawnPos);
 
